@@ -1,0 +1,66 @@
+using UnityEngine;
+using System.Collections.Generic;
+using System.Xml;
+
+/// <summary>
+/// One row of the bomb table, keyed by Id.
+/// </summary>
+public class BombConfig
+{
+	#region Member
+	public int Id;
+	public string Res;
+	public string Name;
+	public string Instruction;
+	public float Scale;
+
+	public static readonly string urlKey = "BombConfig";
+
+	static Dictionary<int,BombConfig> Dictionary = null;
+	#endregion
+  
+
+    #region Member Function
+    public static void Parse(XmlNode node)
+    {
+		// A new parse throws away the previous table. Until the first call, Get() returns null.
+		Dictionary = new Dictionary<int, BombConfig>();
+        if (node == null){ return; }
+        XmlNodeList nodeList = node.ChildNodes;
+        if (nodeList == null || nodeList.Count <= 0) { return; }
+        // Every child must be an XmlElement. A comment or text node causes an
+        // InvalidCastException.
+        foreach (XmlElement xe in nodeList)
+        {
+			BombConfig info = new BombConfig ();
+			info.Id = int.Parse (xe.GetAttribute ("Id"));
+			info.Res = xe.GetAttribute ("Res");
+			info.Name = xe.GetAttribute ("Name");
+			info.Instruction = xe.GetAttribute ("Instruction");
+			// float.Parse uses the current culture, so in locales that use a decimal comma "1.5"
+			// fails.
+			info.Scale = float.Parse (xe.GetAttribute ("Scale"));
+
+			// A duplicate Id throws ArgumentException, and the rows parsed before it stay in the
+			// table.
+			Dictionary.Add(info.Id,info);
+        }
+    }
+			
+	// get by id
+	public static BombConfig Get(int id)
+	{
+		if(Dictionary != null && Dictionary.ContainsKey(id))
+		{
+			return Dictionary[id];
+		}
+		return null;
+	}
+	// get all
+	public static Dictionary<int,BombConfig> Get()
+	{
+		return Dictionary;
+	}
+
+    #endregion
+}
