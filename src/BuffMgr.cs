@@ -13,7 +13,7 @@ public class BuffMgr : Singleton<BuffMgr>
     /// <summary>
     /// 添加Buff
     /// </summary>
-	public void AddBuff(int playerID, int buffID, int buffBallNum, int buffBallPower, float buffSpeed)
+	public void AddBuff(int playerID, int buffID, int buffBallNum = 0, int buffBallPower = 0, float buffSpeed = 0f)
     {
         //如果已存在该Buff则进行刷新而不是叠加
 		for (var i = 0; i < buffs.Count; i++)

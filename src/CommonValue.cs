@@ -7,6 +7,15 @@ using System;
 public class CommonValue
 {
     /// <summary>
+    /// 服务器地址设置：环境变量 GAME_SERVER_URL（如本机的测试服 http://127.0.0.1:8765/），没有时用正式地址。
+    /// 账号服务器、资源下载和二维码请求都按它走。NetworkUpdater 在解析配置前就创建，所以不放在 GameConfig 里。
+    /// </summary>
+    private static string ServerSetting = Environment.GetEnvironmentVariable("GAME_SERVER_URL");
+    public static string AccountServerUrl = ServerSetting ?? "https://account.gameservice.example/";
+    public static string ResDomainUrl = ServerSetting ?? "https://cdn.studio.example/Assets/bombman/";
+    public static string QRServerUrl = ServerSetting ?? "http://api.k780.com:88/";
+
+    /// <summary>
     /// 没有网络的时候显示
     /// </summary>
     private static string m_NoConnection;

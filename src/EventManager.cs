@@ -33,7 +33,7 @@ public class EventManager : Singleton<EventManager>
         }
     }
 
-    public void FireEvent(string eventName, object sender, EventArgs args)
+    public void FireEvent(string eventName, object sender = null, EventArgs args = null)
     {
         List<EventHandler> list = null;
         if (dictEv.TryGetValue(eventName, out list))

@@ -271,7 +271,7 @@ public class FindFriendPage : UIBaseItem
 			this.loader.Cancel(this.loader.urlRequest, this.OnImageLoaded);
 		}
 		
-		String request = "http://api.k780.com:88/?app=qr.get&level=L&size=11&data=" + WWW.EscapeURL(LocalDataMgr.MyURL);
+		String request = CommonValue.QRServerUrl + "?app=qr.get&level=L&size=11&data=" + WWW.EscapeURL(LocalDataMgr.MyURL);
 		this.loader = HttpLoader.New (true);
 		this.loader.Request (request, this.OnImageLoaded);
 	}

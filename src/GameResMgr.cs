@@ -488,7 +488,7 @@ public class GameResMgr : Singleton<GameResMgr>
     /// <param name="name">名字</param>
     /// <param name="path">路径</param>
     /// <returns></returns>
-    public GameObject GetPrefabByName(string name, string path)
+    public GameObject GetPrefabByName(string name, string path = null)
     {
         GameObject go = null;
         if (CommonValue.UseAssetBundle)

@@ -1,5 +1,4 @@
 using System;
-using Common;
 using DG.Tweening;
 using UnityEngine;
 
@@ -133,7 +132,7 @@ public class Hero : Player
 		Singleton<SceneInterface>.Instance.GetCell(position, ref cellX, ref cellZ);
 		DataModel.CellX = cellX;
 		DataModel.CellZ = cellZ;
-		Singleton<FxManager>.Instance.Add(position, "fx_fuhuo");
+		Singleton<FxManager>.Instance.Add(position, "fx_fuhuo", FxType.SingleWithoutFactor, 1);
 		Singleton<BuffMgr>.Instance.AddBuff(ID, 2013, 0, 0, 0f);
 		PlayAction("idle");
 	}

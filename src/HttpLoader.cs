@@ -9,7 +9,7 @@ using UnityEngine;
 /// </summary>
 public class HttpLoader : MonoBehaviour
 {
-    public static string domainUrl = "https://cdn.studio.example/Assets/bombman/";
+    public static string domainUrl = CommonValue.ResDomainUrl;
     private static Dictionary<string, List<LoaderCallBack>> callBackList = new Dictionary<string, List<LoaderCallBack>>();
     private LoaderCallBack onloaded;
     public string urlRequest;

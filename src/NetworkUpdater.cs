@@ -13,7 +13,7 @@ public class NetworkUpdater : MonoBehaviour
     /// Base address for every HTTP request. Login and account calls append a path directly, while
     /// the social calls go through FormatUrl, which also adds a timestamp.
     /// </summary>
-    string httpURL = "https://account.gameservice.example/";
+    string httpURL = CommonValue.AccountServerUrl;
     string gateServerIP = "203.0.113.10";
     int gateServerPort = 10000;
 

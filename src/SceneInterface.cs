@@ -208,7 +208,7 @@ public class SceneInterface : Singleton<SceneInterface>
     /// only tried in the first pass; the j loops from 1 and the -i pass from 1 keep any offset from
     /// being visited twice. searchRange = 1 yields at most 9 cells.
     /// </summary>
-    public void GetStandRange(Vector3 startPos, List<GridCell> result, uint searchRange, bool checkProp, bool checkRiver)
+    public void GetStandRange(Vector3 startPos, List<GridCell> result, uint searchRange, bool checkProp = false, bool checkRiver = true)
     {
         for (int i = 0; i <= searchRange; i++)
         {

@@ -286,4 +286,206 @@ public sealed class KeyedPriorityQueueHeadChangedEventArgs<T> : EventArgs
         get { return this.oldFirstElement; }
     }
 }
+/// <summary>
+/// 带有索引功能的优先级队列（二叉堆），优先级小的在队头，可按键删除。
+/// </summary>
+/// <typeparam name="K">键的类型。</typeparam>
+/// <typeparam name="V">值的类型。</typeparam>
+/// <typeparam name="P">优先级的类型。</typeparam>
+public class KeyedPriorityQueue<K, V, P> where V : class
+{
+    private System.Collections.Generic.List<K> keys = new System.Collections.Generic.List<K>();
+    private System.Collections.Generic.List<V> values = new System.Collections.Generic.List<V>();
+    private System.Collections.Generic.List<P> priorities = new System.Collections.Generic.List<P>();
+    private System.Collections.Generic.IComparer<P> comparer;
+
+    public KeyedPriorityQueue(System.Collections.Generic.IComparer<P> comparer)
+    {
+        this.comparer = comparer;
+    }
+
+
+    public int Count
+    {
+        get { return this.keys.Count; }
+    }
+
+
+    /// <summary>
+    /// 队头的值，队列为空时为 null。
+    /// </summary>
+    public V Peek()
+    {
+        return this.keys.Count > 0 ? this.values[0] : null;
+    }
+
+
+    public void Enqueue(K key, V value, P priority)
+    {
+        this.keys.Add(key);
+        this.values.Add(value);
+        this.priorities.Add(priority);
+        this.Up(this.keys.Count - 1);
+    }
+
+
+    public V Dequeue()
+    {
+        return this.keys.Count > 0 ? this.RemoveAt(0) : null;
+    }
+
+
+    /// <summary>
+    /// 按键删除，没有这个键时返回 null。
+    /// </summary>
+    public V Remove(K key)
+    {
+        int index = this.keys.IndexOf(key);
+        return index < 0 ? null : this.RemoveAt(index);
+    }
+
+
+    private V RemoveAt(int index)
+    {
+        V value = this.values[index];
+        int last = this.keys.Count - 1;
+        this.Swap(index, last);
+        this.keys.RemoveAt(last);
+        this.values.RemoveAt(last);
+        this.priorities.RemoveAt(last);
+        if (index < last)
+        {
+            this.Up(index);
+            this.Down(index);
+        }
+        return value;
+    }
+
+
+    private void Up(int index)
+    {
+        while (index > 0)
+        {
+            int parent = (index - 1) / 2;
+            if (this.comparer.Compare(this.priorities[index], this.priorities[parent]) >= 0)
+            {
+                break;
+            }
+            this.Swap(index, parent);
+            index = parent;
+        }
+    }
+
+
+    private void Down(int index)
+    {
+        while (true)
+        {
+            int smallest = index;
+            int left = index * 2 + 1;
+            int right = left + 1;
+            if (left < this.keys.Count && this.comparer.Compare(this.priorities[left], this.priorities[smallest]) < 0)
+            {
+                smallest = left;
+            }
+            if (right < this.keys.Count && this.comparer.Compare(this.priorities[right], this.priorities[smallest]) < 0)
+            {
+                smallest = right;
+            }
+            if (smallest == index)
+            {
+                break;
+            }
+            this.Swap(index, smallest);
+            index = smallest;
+        }
+    }
+
+
+    private void Swap(int a, int b)
+    {
+        K key = this.keys[a];
+        this.keys[a] = this.keys[b];
+        this.keys[b] = key;
+        V value = this.values[a];
+        this.values[a] = this.values[b];
+        this.values[b] = value;
+        P priority = this.priorities[a];
+        this.priorities[a] = this.priorities[b];
+        this.priorities[b] = priority;
+    }
+}
 #endregion
+
+
+/// <summary>
+/// 定时器管理：按到期时间排队，MainEntry 每帧调用 Update 执行到期的定时器。时间单位为毫秒，取自引擎时间。
+/// </summary>
+public static class TimerHeap
+{
+    /// <summary>
+    /// 到期时间相同的定时器按添加顺序（id 递增）执行。
+    /// </summary>
+    private class TimerComparer : System.Collections.Generic.IComparer<AbsTimerData>
+    {
+        public int Compare(AbsTimerData x, AbsTimerData y)
+        {
+            int result = x.NextTick.CompareTo(y.NextTick);
+            return result != 0 ? result : x.TimerID.CompareTo(y.TimerID);
+        }
+    }
+
+    private static uint nextTimerID;
+
+    private static KeyedPriorityQueue<uint, AbsTimerData, AbsTimerData> queue =
+        new KeyedPriorityQueue<uint, AbsTimerData, AbsTimerData>(new TimerComparer());
+
+
+    private static ulong CurrentTick
+    {
+        get { return (ulong)(UnityEngine.Time.time * 1000); }
+    }
+
+
+    /// <summary>
+    /// 添加定时器：start 毫秒后执行 handler，interval 不为 0 时之后每 interval 毫秒再执行。返回定时器 id（不为 0）。
+    /// </summary>
+    public static uint AddTimer(uint start, int interval, System.Action handler)
+    {
+        TimerData timer = new TimerData();
+        timer.Action = handler;
+        timer.TimerID = ++nextTimerID;
+        timer.Interval = interval;
+        timer.NextTick = CurrentTick + start;
+        queue.Enqueue(timer.TimerID, timer, timer);
+        return timer.TimerID;
+    }
+
+
+    /// <summary>
+    /// 删除定时器，id 不存在（包括 0）时什么也不做。
+    /// </summary>
+    public static void DelTimer(uint timerID)
+    {
+        queue.Remove(timerID);
+    }
+
+
+    /// <summary>
+    /// 执行所有已到期的定时器；重复的定时器先排好下一次，所以在回调里删除自己也有效。
+    /// </summary>
+    public static void Update()
+    {
+        ulong tick = CurrentTick;
+        while (queue.Count > 0 && queue.Peek().NextTick <= tick)
+        {
+            AbsTimerData timer = queue.Dequeue();
+            if (timer.Interval != 0)
+            {
+                timer.NextTick += (ulong)timer.Interval;
+                queue.Enqueue(timer.TimerID, timer, timer);
+            }
+            timer.DoAction();
+        }
+    }
+}

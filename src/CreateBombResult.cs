@@ -1,0 +1,9 @@
+/// <summary>
+/// 放炸弹的结果
+/// </summary>
+public enum CreateBombResult
+{
+    OK,
+    Invalid,
+    Repetition,
+}

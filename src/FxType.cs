@@ -1,0 +1,12 @@
+/// <summary>
+/// 特效类型
+/// </summary>
+public enum FxType
+{
+    BindingModel,
+    HL_Skill,
+    Loop,
+    PipeLine,
+    SingleWithoutFactor,
+    Time,
+}

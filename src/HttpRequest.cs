@@ -1,0 +1,7 @@
+/// <summary>
+/// http 请求返回的 result
+/// </summary>
+public enum HttpRequest
+{
+    REQUEST_SUCCESS = 1,
+}

@@ -1,0 +1,4 @@
+/// <summary>
+/// 关系列表总数变化的回调。
+/// </summary>
+public delegate void OnTotalChanged(int index);

@@ -1,0 +1,131 @@
+// Stand-in for UnityEngine (Unity 5.4 API): AudioSource, AudioClip and Microphone (silent; they keep what is set).
+using System;
+using System.Diagnostics;
+
+namespace UnityEngine
+{
+    public class AudioClip : Object
+    {
+        public AudioClip()
+        {
+        }
+
+        internal AudioClip(string name, int samples, int channels, int frequency)
+        {
+            this.name = name;
+            this.samples = samples;
+            this.channels = channels;
+            this.frequency = frequency;
+        }
+
+        public int samples { get; private set; }
+        public int channels { get; private set; } = 1;
+        public int frequency { get; private set; } = 44100;
+
+        public float length
+        {
+            get { return frequency == 0 ? 0f : (float)samples / frequency; }
+        }
+
+        public bool GetData(float[] data, int offsetSamples)
+        {
+            if (data != null)
+            {
+                Array.Clear(data, 0, data.Length);
+            }
+            return true;
+        }
+
+        public bool SetData(float[] data, int offsetSamples)
+        {
+            return true;
+        }
+
+        public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
+        {
+            return new AudioClip(name, lengthSamples, channels, frequency);
+        }
+    }
+
+    public class AudioSource : Behaviour
+    {
+        public AudioClip clip { get; set; }
+        public bool isPlaying { get; private set; }
+        public bool loop { get; set; }
+        public bool mute { get; set; }
+        public bool playOnAwake { get; set; } = true;
+        public float volume { get; set; } = 1f;
+        public float pitch { get; set; } = 1f;
+        public float time { get; set; }
+
+        public void Play()
+        {
+            isPlaying = true;
+        }
+
+        public void Stop()
+        {
+            isPlaying = false;
+            time = 0f;
+        }
+
+        public void Pause()
+        {
+            isPlaying = false;
+        }
+
+        public void PlayOneShot(AudioClip clip)
+        {
+        }
+
+        public void PlayOneShot(AudioClip clip, float volumeScale)
+        {
+        }
+    }
+
+    // A silent microphone: it "records" zeros, and its position follows the clock while recording.
+    public static class Microphone
+    {
+        private static readonly string[] s_devices = new string[] { "Microphone" };
+        private static Stopwatch s_recording;
+        private static AudioClip s_clip;
+        private static bool s_loop;
+
+        public static string[] devices
+        {
+            get { return (string[])s_devices.Clone(); }
+        }
+
+        public static AudioClip Start(string deviceName, bool loop, int lengthSec, int frequency)
+        {
+            s_clip = new AudioClip("Microphone", Math.Max(1, lengthSec * frequency), 1, frequency);
+            s_loop = loop;
+            s_recording = Stopwatch.StartNew();
+            return s_clip;
+        }
+
+        public static void End(string deviceName)
+        {
+            s_recording = null;
+        }
+
+        public static bool IsRecording(string deviceName)
+        {
+            if (s_recording != null && !s_loop && s_recording.Elapsed.TotalSeconds >= s_clip.length)
+            {
+                s_recording = null;
+            }
+            return s_recording != null;
+        }
+
+        public static int GetPosition(string deviceName)
+        {
+            if (!IsRecording(deviceName))
+            {
+                return 0;
+            }
+            long pos = (long)(s_recording.Elapsed.TotalSeconds * s_clip.frequency) + 1;
+            return (int)(pos % s_clip.samples);
+        }
+    }
+}
