@@ -11,8 +11,7 @@ namespace UnityEngine
         WindowsPlayer = 2,
         WindowsEditor = 7,
         IPhonePlayer = 8,
-        Android = 11,
-        LinuxPlayer = 13
+        Android = 11
     }
 
     public enum NetworkReachability
@@ -25,10 +24,7 @@ namespace UnityEngine
     public enum SystemLanguage
     {
         Chinese = 6,
-        English = 10,
-        ChineseSimplified = 40,
-        ChineseTraditional = 41,
-        Unknown = 42
+        English = 10
     }
 
     public static class Application
@@ -42,6 +38,7 @@ namespace UnityEngine
             get { return EngineDriver.DataPath; }
         }
 
+        // EngineDriver.PersistentDataPath, created when first asked for.
         public static string persistentDataPath
         {
             get
@@ -65,19 +62,9 @@ namespace UnityEngine
             get { return true; }
         }
 
-        public static bool isMobilePlatform
-        {
-            get { return false; }
-        }
-
         public static RuntimePlatform platform
         {
             get { return RuntimePlatform.WindowsPlayer; }
-        }
-
-        public static SystemLanguage systemLanguage
-        {
-            get { return SystemLanguage.Chinese; }
         }
 
         public static NetworkReachability internetReachability
@@ -85,10 +72,7 @@ namespace UnityEngine
             get { return NetworkReachability.ReachableViaLocalAreaNetwork; }
         }
 
-        public static int targetFrameRate { get; set; } = -1;
-
-        public static bool runInBackground { get; set; }
-
+        // The frame ends with OnApplicationQuit and the destruction of every object (see EngineDriver).
         public static void Quit()
         {
             EngineDriver.s_quitRequested = true;
@@ -126,18 +110,12 @@ namespace UnityEngine
             get { return 750; }
         }
 
-        public static float dpi
-        {
-            get { return 326f; }
-        }
-
-        public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
+        public static int sleepTimeout { get; set; }
     }
 
     public static class SleepTimeout
     {
         public const int NeverSleep = -1;
-        public const int SystemSetting = -2;
     }
 
     public static class SystemInfo
@@ -165,16 +143,6 @@ namespace UnityEngine
                 File.WriteAllText(file, newId);
                 return newId;
             }
-        }
-
-        public static string deviceModel
-        {
-            get { return "PC"; }
-        }
-
-        public static string operatingSystem
-        {
-            get { return Environment.OSVersion.ToString(); }
         }
     }
 }

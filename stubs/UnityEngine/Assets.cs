@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine (Unity 5.4 API): TextAsset, Texture, Texture2D, RenderTexture, Shader and Material (plain holders).
+// Stand-in for UnityEngine (Unity 5.4 API): TextAsset, Texture, Texture2D, RenderTexture, Shader and Material (plain holders; nothing is drawn).
 using System;
 using System.IO;
 using System.IO.Compression;
@@ -8,30 +8,17 @@ namespace UnityEngine
 {
     public class TextAsset : Object
     {
-        private readonly byte[] m_bytes;
         private readonly string m_text;
-
-        public TextAsset()
-        {
-            m_text = "";
-            m_bytes = new byte[0];
-        }
 
         internal TextAsset(string name, byte[] bytes)
         {
             this.name = name;
-            m_bytes = bytes;
             m_text = new UTF8Encoding(false).GetString(bytes).TrimStart('\uFEFF');
         }
 
         public string text
         {
             get { return m_text; }
-        }
-
-        public byte[] bytes
-        {
-            get { return m_bytes; }
         }
 
         public override string ToString()
@@ -42,47 +29,28 @@ namespace UnityEngine
 
     public enum TextureFormat
     {
-        Alpha8 = 1,
         RGB24 = 3,
-        RGBA32 = 4,
-        ARGB32 = 5
-    }
-
-    public enum FilterMode
-    {
-        Point = 0,
-        Bilinear = 1,
-        Trilinear = 2
-    }
-
-    public enum TextureWrapMode
-    {
-        Repeat = 0,
-        Clamp = 1
+        RGBA32 = 4
     }
 
     public class Texture : Object
     {
-        protected int m_width;
-        protected int m_height;
+        internal int m_width;
+        internal int m_height;
 
         public virtual int width
         {
             get { return m_width; }
-            set { m_width = value; }
         }
 
         public virtual int height
         {
             get { return m_height; }
-            set { m_height = value; }
         }
-
-        public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
-
-        public TextureWrapMode wrapMode { get; set; }
     }
 
+    // Pixels are kept as set (nothing renders into them); a texture made from downloaded or
+    // loaded image bytes keeps those bytes and reads its size from a PNG header.
     public class Texture2D : Texture
     {
         private Color[] m_pixels;
@@ -103,7 +71,6 @@ namespace UnityEngine
             this.format = format;
         }
 
-        // A texture holding encoded image bytes (a download); the size is read from a PNG header.
         internal Texture2D(byte[] encoded) : this(8, 8)
         {
             LoadImage(encoded);
@@ -111,12 +78,8 @@ namespace UnityEngine
 
         public TextureFormat format { get; private set; }
 
-        public bool LoadImage(byte[] data)
+        internal void LoadImage(byte[] data)
         {
-            if (data == null)
-            {
-                return false;
-            }
             m_encoded = data;
             m_pixels = null;
             if (data.Length >= 24 && data[0] == 0x89 && data[1] == (byte)'P' && data[2] == (byte)'N' && data[3] == (byte)'G')
@@ -124,7 +87,6 @@ namespace UnityEngine
                 m_width = (data[16] << 24) | (data[17] << 16) | (data[18] << 8) | data[19];
                 m_height = (data[20] << 24) | (data[21] << 16) | (data[22] << 8) | data[23];
             }
-            return true;
         }
 
         private Color[] Pixels
@@ -139,13 +101,6 @@ namespace UnityEngine
             }
         }
 
-        public Color GetPixel(int x, int y)
-        {
-            x = Mathf.Clamp(x, 0, m_width - 1);
-            y = Mathf.Clamp(y, 0, m_height - 1);
-            return Pixels[y * m_width + x];
-        }
-
         public void SetPixel(int x, int y, Color color)
         {
             if (x < 0 || y < 0 || x >= m_width || y >= m_height)
@@ -158,21 +113,9 @@ namespace UnityEngine
 
         public Color GetPixelBilinear(float u, float v)
         {
-            return GetPixel((int)(u * m_width), (int)(v * m_height));
-        }
-
-        public Color[] GetPixels()
-        {
-            return (Color[])Pixels.Clone();
-        }
-
-        public void SetPixels(Color[] colors)
-        {
-            if (colors != null && colors.Length == m_width * m_height)
-            {
-                m_pixels = (Color[])colors.Clone();
-                m_encoded = null;
-            }
+            int x = Mathf.Clamp((int)(u * m_width), 0, m_width - 1);
+            int y = Mathf.Clamp((int)(v * m_height), 0, m_height - 1);
+            return Pixels[y * m_width + x];
         }
 
         // Nothing is rendered here, so the pixels read from the screen are left as they are.
@@ -181,26 +124,13 @@ namespace UnityEngine
             m_encoded = null;
         }
 
-        public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps)
-        {
-            ReadPixels(source, destX, destY);
-        }
-
         public void Apply()
-        {
-        }
-
-        public void Apply(bool updateMipmaps)
         {
         }
 
         public byte[] EncodeToPNG()
         {
-            if (m_encoded != null)
-            {
-                return m_encoded;
-            }
-            return Png.Encode(m_width, m_height, Pixels);
+            return m_encoded ?? Png.Encode(m_width, m_height, Pixels);
         }
     }
 
@@ -217,11 +147,11 @@ namespace UnityEngine
                 raw.WriteByte(0);
                 for (int x = 0; x < width; x++)
                 {
-                    Color32 c = pixels[y * width + x];
-                    raw.WriteByte(c.r);
-                    raw.WriteByte(c.g);
-                    raw.WriteByte(c.b);
-                    raw.WriteByte(c.a);
+                    Color c = pixels[y * width + x];
+                    raw.WriteByte(ToByte(c.r));
+                    raw.WriteByte(ToByte(c.g));
+                    raw.WriteByte(ToByte(c.b));
+                    raw.WriteByte(ToByte(c.a));
                 }
             }
             MemoryStream packed = new MemoryStream();
@@ -241,6 +171,11 @@ namespace UnityEngine
             Chunk(png, "IDAT", packed.ToArray());
             Chunk(png, "IEND", new byte[0]);
             return png.ToArray();
+        }
+
+        private static byte ToByte(float f)
+        {
+            return (byte)Math.Round(Mathf.Clamp01(f) * 255f);
         }
 
         private static void WriteInt(byte[] b, int at, int v)
@@ -296,21 +231,9 @@ namespace UnityEngine
         {
             m_width = width;
             m_height = height;
-            this.depth = depth;
         }
-
-        public int depth { get; set; }
 
         public static RenderTexture active { get; set; }
-
-        public bool Create()
-        {
-            return true;
-        }
-
-        public void Release()
-        {
-        }
     }
 
     public class Shader : Object
@@ -318,34 +241,10 @@ namespace UnityEngine
         internal Shader()
         {
         }
-
-        public static Shader Find(string name)
-        {
-            Shader s = new Shader();
-            s.name = name;
-            return s;
-        }
     }
 
     public class Material : Object
     {
-        public Material(Shader shader)
-        {
-            this.shader = shader;
-        }
-
-        public Material(Material source)
-        {
-            if (source != null)
-            {
-                shader = source.shader;
-                renderQueue = source.renderQueue;
-                mainTexture = source.mainTexture;
-                color = source.color;
-                name = source.name;
-            }
-        }
-
         internal Material()
         {
         }
@@ -354,19 +253,7 @@ namespace UnityEngine
 
         public int renderQueue { get; set; } = 2000;
 
-        public Texture mainTexture { get; set; }
-
-        public Color color { get; set; } = Color.white;
-
         public void SetTextureOffset(string propertyName, Vector2 offset)
-        {
-        }
-
-        public void SetColor(string propertyName, Color value)
-        {
-        }
-
-        public void SetFloat(string propertyName, float value)
         {
         }
     }

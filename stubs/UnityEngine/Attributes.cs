@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine (Unity 5.4 API): the script attributes (SerializeField, HideInInspector, AddComponentMenu, RequireComponent, ContextMenu, ...) and SendMessageOptions.
+// Stand-in for UnityEngine (Unity 5.4 API): the script attributes (SerializeField, HideInInspector, AddComponentMenu, RequireComponent, ContextMenu) and SendMessageOptions.
 using System;
 
 namespace UnityEngine
@@ -9,6 +9,7 @@ namespace UnityEngine
         DontRequireReceiver = 1
     }
 
+    // Instantiate copies such a field, as a public one.
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class SerializeField : Attribute
     {
@@ -24,43 +25,18 @@ namespace UnityEngine
     {
         public AddComponentMenu(string menuName)
         {
-            componentMenu = menuName;
         }
-
-        public AddComponentMenu(string menuName, int order)
-        {
-            componentMenu = menuName;
-            componentOrder = order;
-        }
-
-        public string componentMenu { get; private set; }
-
-        public int componentOrder { get; private set; }
     }
 
+    // AddComponent and view building add the required component first when it is missing.
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class RequireComponent : Attribute
     {
-        public Type m_Type0;
-        public Type m_Type1;
-        public Type m_Type2;
+        internal readonly Type m_Type0;
 
         public RequireComponent(Type requiredComponent)
         {
             m_Type0 = requiredComponent;
-        }
-
-        public RequireComponent(Type requiredComponent, Type requiredComponent2)
-        {
-            m_Type0 = requiredComponent;
-            m_Type1 = requiredComponent2;
-        }
-
-        public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3)
-        {
-            m_Type0 = requiredComponent;
-            m_Type1 = requiredComponent2;
-            m_Type2 = requiredComponent3;
         }
     }
 
@@ -69,55 +45,6 @@ namespace UnityEngine
     {
         public ContextMenu(string itemName)
         {
-            menuItem = itemName;
         }
-
-        public string menuItem { get; private set; }
-    }
-
-    [AttributeUsage(AttributeTargets.Class)]
-    public sealed class ExecuteInEditMode : Attribute
-    {
-    }
-
-    [AttributeUsage(AttributeTargets.Class)]
-    public sealed class DisallowMultipleComponent : Attribute
-    {
-    }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class TooltipAttribute : Attribute
-    {
-        public TooltipAttribute(string tooltip)
-        {
-            this.tooltip = tooltip;
-        }
-
-        public string tooltip { get; private set; }
-    }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class RangeAttribute : Attribute
-    {
-        public RangeAttribute(float min, float max)
-        {
-            this.min = min;
-            this.max = max;
-        }
-
-        public float min { get; private set; }
-
-        public float max { get; private set; }
-    }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class HeaderAttribute : Attribute
-    {
-        public HeaderAttribute(string header)
-        {
-            this.header = header;
-        }
-
-        public string header { get; private set; }
     }
 }

@@ -6,27 +6,27 @@ namespace UnityEngine
 {
     public class AudioClip : Object
     {
+        private readonly int m_frequency = 44100;
+
         public AudioClip()
         {
         }
 
-        internal AudioClip(string name, int samples, int channels, int frequency)
+        internal AudioClip(string name, int samples, int frequency)
         {
             this.name = name;
             this.samples = samples;
-            this.channels = channels;
-            this.frequency = frequency;
+            m_frequency = frequency;
         }
 
         public int samples { get; private set; }
-        public int channels { get; private set; } = 1;
-        public int frequency { get; private set; } = 44100;
 
-        public float length
+        internal int Frequency
         {
-            get { return frequency == 0 ? 0f : (float)samples / frequency; }
+            get { return m_frequency; }
         }
 
+        // Silence.
         public bool GetData(float[] data, int offsetSamples)
         {
             if (data != null)
@@ -34,16 +34,6 @@ namespace UnityEngine
                 Array.Clear(data, 0, data.Length);
             }
             return true;
-        }
-
-        public bool SetData(float[] data, int offsetSamples)
-        {
-            return true;
-        }
-
-        public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
-        {
-            return new AudioClip(name, lengthSamples, channels, frequency);
         }
     }
 
@@ -55,7 +45,6 @@ namespace UnityEngine
         public bool mute { get; set; }
         public bool playOnAwake { get; set; } = true;
         public float volume { get; set; } = 1f;
-        public float pitch { get; set; } = 1f;
         public float time { get; set; }
 
         public void Play()
@@ -68,37 +57,23 @@ namespace UnityEngine
             isPlaying = false;
             time = 0f;
         }
-
-        public void Pause()
-        {
-            isPlaying = false;
-        }
-
-        public void PlayOneShot(AudioClip clip)
-        {
-        }
-
-        public void PlayOneShot(AudioClip clip, float volumeScale)
-        {
-        }
     }
 
-    // A silent microphone: it "records" zeros, and its position follows the clock while recording.
+    // A silent microphone: it records zeros, and its position follows the clock while recording.
     public static class Microphone
     {
-        private static readonly string[] s_devices = new string[] { "Microphone" };
         private static Stopwatch s_recording;
         private static AudioClip s_clip;
         private static bool s_loop;
 
         public static string[] devices
         {
-            get { return (string[])s_devices.Clone(); }
+            get { return new string[] { "Microphone" }; }
         }
 
         public static AudioClip Start(string deviceName, bool loop, int lengthSec, int frequency)
         {
-            s_clip = new AudioClip("Microphone", Math.Max(1, lengthSec * frequency), 1, frequency);
+            s_clip = new AudioClip("Microphone", Math.Max(1, lengthSec * frequency), frequency);
             s_loop = loop;
             s_recording = Stopwatch.StartNew();
             return s_clip;
@@ -111,20 +86,21 @@ namespace UnityEngine
 
         public static bool IsRecording(string deviceName)
         {
-            if (s_recording != null && !s_loop && s_recording.Elapsed.TotalSeconds >= s_clip.length)
+            if (s_recording != null && !s_loop && s_recording.Elapsed.TotalSeconds * s_clip.Frequency >= s_clip.samples)
             {
                 s_recording = null;
             }
             return s_recording != null;
         }
 
+        // Samples recorded so far (at least 1 once recording has started).
         public static int GetPosition(string deviceName)
         {
             if (!IsRecording(deviceName))
             {
                 return 0;
             }
-            long pos = (long)(s_recording.Elapsed.TotalSeconds * s_clip.frequency) + 1;
+            long pos = (long)(s_recording.Elapsed.TotalSeconds * s_clip.Frequency) + 1;
             return (int)(pos % s_clip.samples);
         }
     }

@@ -23,10 +23,6 @@ namespace UnityEngine
     {
     }
 
-    public sealed class WaitForFixedUpdate : YieldInstruction
-    {
-    }
-
     public sealed class Coroutine : YieldInstruction
     {
         internal bool m_done;
@@ -49,10 +45,6 @@ namespace UnityEngine
         {
             get { return m_isDone ? 1f : 0f; }
         }
-
-        public bool allowSceneActivation { get; set; } = true;
-
-        public int priority { get; set; }
     }
 
     // Runs the coroutines of all MonoBehaviours. Each routine is a stack of enumerators (nested
@@ -72,7 +64,6 @@ namespace UnityEngine
         private sealed class Routine
         {
             public MonoBehaviour Owner;
-            public IEnumerator Root;
             public readonly Stack<IEnumerator> Stack = new Stack<IEnumerator>();
             public readonly Coroutine Handle = new Coroutine();
             public bool Stopped;
@@ -90,22 +81,10 @@ namespace UnityEngine
         {
             Routine r = new Routine();
             r.Owner = owner;
-            r.Root = e;
             r.Stack.Push(e);
             s_routines.Add(r);
             Step(r);
             return r.Handle;
-        }
-
-        public static void Stop(MonoBehaviour owner, Coroutine handle, IEnumerator e)
-        {
-            foreach (Routine r in s_routines)
-            {
-                if (r.Owner == (object)owner && ((handle != null && r.Handle == handle) || (e != null && r.Root == e)))
-                {
-                    Finish(r);
-                }
-            }
         }
 
         public static void StopAll(MonoBehaviour owner)
@@ -283,15 +262,6 @@ namespace UnityEngine
                 Step(r);
             }
             s_routines.RemoveAll(r => r.Stopped);
-        }
-
-        public static void Clear()
-        {
-            foreach (Routine r in s_routines)
-            {
-                Finish(r);
-            }
-            s_routines.Clear();
         }
     }
 }

@@ -14,72 +14,19 @@ namespace UnityEngine
 
     public static class Debug
     {
-        public static bool isDebugBuild
-        {
-            get { return true; }
-        }
-
         public static void Log(object message)
         {
-            Write(LogType.Log, ToText(message), null);
-        }
-
-        public static void Log(object message, Object context)
-        {
-            Log(message);
-        }
-
-        public static void LogFormat(string format, params object[] args)
-        {
-            Log(string.Format(format, args));
+            Write(LogType.Log, ToText(message), "");
         }
 
         public static void LogWarning(object message)
         {
-            Write(LogType.Warning, ToText(message), null);
-        }
-
-        public static void LogWarning(object message, Object context)
-        {
-            LogWarning(message);
-        }
-
-        public static void LogWarningFormat(string format, params object[] args)
-        {
-            LogWarning(string.Format(format, args));
+            Write(LogType.Warning, ToText(message), "");
         }
 
         public static void LogError(object message)
         {
-            Write(LogType.Error, ToText(message), null);
-        }
-
-        public static void LogError(object message, Object context)
-        {
-            LogError(message);
-        }
-
-        public static void LogErrorFormat(string format, params object[] args)
-        {
-            LogError(string.Format(format, args));
-        }
-
-        public static void LogException(Exception exception)
-        {
-            Write(LogType.Exception, exception.GetType().Name + ": " + exception.Message, exception.StackTrace ?? "");
-        }
-
-        public static void LogException(Exception exception, Object context)
-        {
-            LogException(exception);
-        }
-
-        public static void DrawLine(Vector3 start, Vector3 end)
-        {
-        }
-
-        public static void DrawLine(Vector3 start, Vector3 end, Color color)
-        {
+            Write(LogType.Error, ToText(message), "");
         }
 
         private static string ToText(object message)
@@ -87,6 +34,7 @@ namespace UnityEngine
             return message == null ? "Null" : message.ToString();
         }
 
+        // "[log] ..", "[warning] ..", "[error] .." or "[exception] .." and its stack trace.
         internal static void Write(LogType type, string condition, string stackTrace)
         {
             string tag;
@@ -107,7 +55,7 @@ namespace UnityEngine
                 }
                 w.Flush();
             }
-            Application.RaiseLog(condition, stackTrace ?? "", type);
+            Application.RaiseLog(condition, stackTrace, type);
         }
     }
 }

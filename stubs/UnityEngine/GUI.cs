@@ -16,14 +16,5 @@ namespace UnityEngine
         {
             return text;
         }
-
-        public static bool Button(Rect position, string text)
-        {
-            return false;
-        }
-
-        public static void Label(Rect position, string text)
-        {
-        }
     }
 }

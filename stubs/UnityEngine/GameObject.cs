@@ -22,14 +22,6 @@ namespace UnityEngine
         {
         }
 
-        public GameObject(string name, params Type[] components) : this(name, true)
-        {
-            foreach (Type t in components)
-            {
-                AddComponent(t);
-            }
-        }
-
         // inWorld false builds an object outside the running world (a loaded prefab or a scene being built).
         internal GameObject(string name, bool inWorld)
         {
@@ -60,15 +52,11 @@ namespace UnityEngine
             set { m_layer = value; }
         }
 
+        // Camera.main looks for the tag "MainCamera"; views set it with GameObject(tag=...).
         public string tag
         {
             get { return m_tag; }
             set { m_tag = value; }
-        }
-
-        public bool CompareTag(string tag)
-        {
-            return m_tag == tag;
         }
 
         public bool activeSelf
@@ -142,18 +130,6 @@ namespace UnityEngine
             return null;
         }
 
-        public Component GetComponent(string type)
-        {
-            foreach (Component c in m_components)
-            {
-                if (c.GetType().Name == type)
-                {
-                    return c;
-                }
-            }
-            return null;
-        }
-
         public T[] GetComponents<T>()
         {
             List<T> list = new List<T>();
@@ -167,27 +143,10 @@ namespace UnityEngine
             return list.ToArray();
         }
 
-        public Component[] GetComponents(Type type)
-        {
-            List<Component> list = new List<Component>();
-            foreach (Component c in m_components)
-            {
-                if (type.IsInstanceOfType(c))
-                {
-                    list.Add(c);
-                }
-            }
-            return list.ToArray();
-        }
-
+        // Depth-first, itself first, active objects only.
         public T GetComponentInChildren<T>()
         {
-            return GetComponentInChildren<T>(false);
-        }
-
-        public T GetComponentInChildren<T>(bool includeInactive)
-        {
-            if (!includeInactive && !activeInHierarchy)
+            if (!activeInHierarchy)
             {
                 return default(T);
             }
@@ -198,7 +157,7 @@ namespace UnityEngine
             }
             foreach (Transform child in m_transform.m_children)
             {
-                found = child.gameObject.GetComponentInChildren<T>(includeInactive);
+                found = child.gameObject.GetComponentInChildren<T>();
                 if (found != null)
                 {
                     return found;
@@ -238,39 +197,8 @@ namespace UnityEngine
             }
         }
 
-        public T GetComponentInParent<T>()
-        {
-            Transform t = m_transform;
-            while (t != null)
-            {
-                if (t.gameObject.activeInHierarchy)
-                {
-                    T found = t.gameObject.GetComponent<T>();
-                    if (found != null)
-                    {
-                        return found;
-                    }
-                }
-                t = t.m_parent;
-            }
-            return default(T);
-        }
-
-        public void SendMessage(string methodName)
-        {
-            SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        }
-
-        public void SendMessage(string methodName, object value)
-        {
-            SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-        }
-
-        public void SendMessage(string methodName, SendMessageOptions options)
-        {
-            SendMessage(methodName, null, options);
-        }
-
+        // Calls the method of that name (any access, 0 or 1 parameter) on every MonoBehaviour of the
+        // object, if the object is active.
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
             if (m_destroyed)
@@ -280,6 +208,7 @@ namespace UnityEngine
             World.SendMessage(this, methodName, value, options);
         }
 
+        // An active object by name, or by path ("a/b/c"; a leading '/' starts at a root).
         public static GameObject Find(string name)
         {
             return World.Find(name);

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine (Unity 5.4 API): Input, KeyCode, Touch and TouchPhase (state set by EngineDriver).
+// Stand-in for UnityEngine (Unity 5.4 API): Input, KeyCode, Touch and TouchPhase (keys as EngineDriver sets them; no mouse or touches).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -6,28 +6,20 @@ namespace UnityEngine
     public enum KeyCode
     {
         None = 0,
-        Backspace = 8,
-        Tab = 9,
-        Return = 13,
         Escape = 27,
         Space = 32,
-        Alpha0 = 48, Alpha1 = 49, Alpha2 = 50, Alpha3 = 51, Alpha4 = 52,
-        Alpha5 = 53, Alpha6 = 54, Alpha7 = 55, Alpha8 = 56, Alpha9 = 57,
-        A = 97, B = 98, C = 99, D = 100, E = 101, F = 102, G = 103, H = 104, I = 105, J = 106,
-        K = 107, L = 108, M = 109, N = 110, O = 111, P = 112, Q = 113, R = 114, S = 115, T = 116,
-        U = 117, V = 118, W = 119, X = 120, Y = 121, Z = 122,
-        Delete = 127,
+        A = 97,
+        D = 100,
+        I = 105,
+        J = 106,
+        K = 107,
+        S = 115,
+        U = 117,
+        W = 119,
         UpArrow = 273,
         DownArrow = 274,
         RightArrow = 275,
-        LeftArrow = 276,
-        RightShift = 303,
-        LeftShift = 304,
-        RightControl = 305,
-        LeftControl = 306,
-        Mouse0 = 323,
-        Mouse1 = 324,
-        Mouse2 = 325
+        LeftArrow = 276
     }
 
     public enum TouchPhase
@@ -41,11 +33,11 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId { get; set; }
-        public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
-        public TouchPhase phase { get; set; }
-        public int tapCount { get; set; }
+        public int fingerId { get; internal set; }
+
+        public Vector2 position { get; internal set; }
+
+        public TouchPhase phase { get; internal set; }
     }
 
     public static class Input
@@ -54,7 +46,6 @@ namespace UnityEngine
         private static readonly HashSet<KeyCode> s_held = new HashSet<KeyCode>();
         private static readonly HashSet<KeyCode> s_down = new HashSet<KeyCode>();
         private static readonly HashSet<KeyCode> s_up = new HashSet<KeyCode>();
-        private static readonly Touch[] s_noTouches = new Touch[0];
 
         internal static void SetKey(KeyCode key, bool down)
         {
@@ -106,16 +97,6 @@ namespace UnityEngine
             return s_up.Contains(key);
         }
 
-        public static bool anyKey
-        {
-            get { return s_held.Count > 0; }
-        }
-
-        public static bool anyKeyDown
-        {
-            get { return s_down.Count > 0; }
-        }
-
         public static bool GetMouseButton(int button)
         {
             return false;
@@ -143,19 +124,7 @@ namespace UnityEngine
 
         public static Touch[] touches
         {
-            get { return s_noTouches; }
-        }
-
-        public static Touch GetTouch(int index)
-        {
-            return s_noTouches[index];
-        }
-
-        public static bool multiTouchEnabled { get; set; }
-
-        public static float GetAxis(string axisName)
-        {
-            return 0f;
+            get { return new Touch[0]; }
         }
     }
 }

@@ -1,16 +1,12 @@
-// Stand-in for UnityEngine (Unity 5.4 API): MonoBehaviour (coroutines; its messages are sent by World).
+// Stand-in for UnityEngine (Unity 5.4 API): MonoBehaviour (coroutines; the engine messages are sent by World).
 using System.Collections;
 
 namespace UnityEngine
 {
     public class MonoBehaviour : Behaviour
     {
-        public bool useGUILayout
-        {
-            get { return true; }
-            set { }
-        }
-
+        // Runs the routine at once up to its first yield; it then goes on as the engine's frames
+        // meet what it yielded. It stops when the object is destroyed or deactivated.
         public Coroutine StartCoroutine(IEnumerator routine)
         {
             if (routine == null)
@@ -26,24 +22,9 @@ namespace UnityEngine
             return Coroutines.Start(this, routine);
         }
 
-        public void StopCoroutine(Coroutine routine)
-        {
-            Coroutines.Stop(this, routine, null);
-        }
-
-        public void StopCoroutine(IEnumerator routine)
-        {
-            Coroutines.Stop(this, null, routine);
-        }
-
         public void StopAllCoroutines()
         {
             Coroutines.StopAll(this);
-        }
-
-        public static void print(object message)
-        {
-            Debug.Log(message);
         }
     }
 }

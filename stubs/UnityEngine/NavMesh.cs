@@ -12,11 +12,8 @@ namespace UnityEngine
 
     public struct NavMeshHit
     {
-        public Vector3 position { get; set; }
-        public Vector3 normal { get; set; }
-        public float distance { get; set; }
-        public int mask { get; set; }
-        public bool hit { get; set; }
+        public Vector3 position { get; internal set; }
+        public float distance { get; internal set; }
     }
 
     public sealed class NavMeshPath
@@ -34,11 +31,6 @@ namespace UnityEngine
         }
 
         public NavMeshPathStatus status { get; internal set; }
-
-        public void ClearCorners()
-        {
-            m_corners = new Vector3[0];
-        }
 
         internal NavMeshPath Copy()
         {
@@ -58,21 +50,14 @@ namespace UnityEngine
         {
             float distance = Math.Abs(sourcePosition.y);
             NavMeshHit h = new NavMeshHit();
-            h.position = new Vector3(sourcePosition.x, 0f, sourcePosition.z);
-            h.normal = Vector3.up;
-            h.distance = distance;
-            h.mask = 1;
-            h.hit = distance <= maxDistance;
-            if (!h.hit)
-            {
-                h.position = new Vector3(float.PositiveInfinity, float.PositiveInfinity, float.PositiveInfinity);
-                h.distance = float.PositiveInfinity;
-            }
+            bool found = distance <= maxDistance;
+            h.position = found ? new Vector3(sourcePosition.x, 0f, sourcePosition.z) : new Vector3(float.PositiveInfinity, float.PositiveInfinity, float.PositiveInfinity);
+            h.distance = found ? distance : float.PositiveInfinity;
             hit = h;
-            return h.hit;
+            return found;
         }
 
-        public static bool CalculatePath(Vector3 sourcePosition, Vector3 targetPosition, int areaMask, NavMeshPath path)
+        internal static bool CalculatePath(Vector3 sourcePosition, Vector3 targetPosition, NavMeshPath path)
         {
             path.m_corners = new Vector3[] { OnPlane(sourcePosition), OnPlane(targetPosition) };
             path.status = NavMeshPathStatus.PathComplete;
@@ -96,12 +81,7 @@ namespace UnityEngine
         public float angularSpeed { get; set; } = 120f;
         public float height { get; set; } = 2f;
         public float radius { get; set; } = 0.5f;
-        public float baseOffset { get; set; }
         public float stoppingDistance { get; set; }
-        public bool autoBraking { get; set; } = true;
-        public bool updatePosition { get; set; } = true;
-        public bool updateRotation { get; set; } = true;
-        public Vector3 velocity { get; private set; }
 
         public bool isOnNavMesh
         {
@@ -116,16 +96,6 @@ namespace UnityEngine
         public bool pathPending
         {
             get { return false; }
-        }
-
-        public bool hasPath
-        {
-            get { return m_path != null; }
-        }
-
-        public NavMeshPathStatus pathStatus
-        {
-            get { return m_path == null ? NavMeshPathStatus.PathInvalid : m_path.status; }
         }
 
         public NavMeshPath path
@@ -143,26 +113,9 @@ namespace UnityEngine
             }
         }
 
-        public Vector3 destination
-        {
-            get
-            {
-                return m_path == null ? transform.position : m_path.m_corners[m_path.m_corners.Length - 1];
-            }
-            set { SetDestination(value); }
-        }
-
-        public bool SetDestination(Vector3 target)
-        {
-            NavMeshPath p = new NavMeshPath();
-            CalculatePath(target, p);
-            path = p;
-            return true;
-        }
-
         public bool CalculatePath(Vector3 targetPosition, NavMeshPath path)
         {
-            return NavMesh.CalculatePath(transform.position, targetPosition, NavMesh.AllAreas, path);
+            return NavMesh.CalculatePath(transform.position, targetPosition, path);
         }
 
         // Length of the path still ahead: to the next corner, then corner to corner.
@@ -189,7 +142,6 @@ namespace UnityEngine
         public void Stop()
         {
             m_stopped = true;
-            velocity = Vector3.zero;
         }
 
         public void Resume()
@@ -197,23 +149,10 @@ namespace UnityEngine
             m_stopped = false;
         }
 
-        public void ResetPath()
+        private void ResetPath()
         {
             m_path = null;
             m_nextCorner = 0;
-            velocity = Vector3.zero;
-        }
-
-        public bool Warp(Vector3 newPosition)
-        {
-            transform.position = NavMesh.OnPlane(newPosition) + new Vector3(0f, baseOffset, 0f);
-            ResetPath();
-            return true;
-        }
-
-        public void Move(Vector3 offset)
-        {
-            transform.position = transform.position + offset;
         }
 
         internal void OnDisabledByEngine()
@@ -221,17 +160,12 @@ namespace UnityEngine
             ResetPath();
         }
 
-        // One frame of movement along the path, run by the engine after the coroutines.
+        // One frame of movement along the path at speed, stopping within stoppingDistance of its
+        // end; the agent faces where it goes. Run by the engine after the coroutines.
         internal void Step(float dt)
         {
-            if (m_path == null || m_stopped || !isOnNavMesh || !updatePosition)
+            if (m_path == null || m_stopped || !isOnNavMesh || remainingDistance <= stoppingDistance)
             {
-                velocity = Vector3.zero;
-                return;
-            }
-            if (remainingDistance <= stoppingDistance)
-            {
-                velocity = Vector3.zero;
                 return;
             }
             Transform t = transform;
@@ -249,20 +183,17 @@ namespace UnityEngine
                 {
                     moveDir = to / dist;
                     pos += moveDir * step;
+                    t.position = pos;
                 }
                 budget -= step;
-                if (step >= dist)
-                {
-                    m_nextCorner++;
-                }
-                else
+                if (step < dist)
                 {
                     break;
                 }
+                m_nextCorner++;
             }
-            t.position = pos + new Vector3(0f, baseOffset, 0f);
-            velocity = dt > 0f ? moveDir * speed : Vector3.zero;
-            if (updateRotation && moveDir.sqrMagnitude > 0f)
+            t.position = pos;
+            if (moveDir.sqrMagnitude > 0f)
             {
                 t.rotation = Quaternion.LookRotation(moveDir);
             }
@@ -273,8 +204,5 @@ namespace UnityEngine
     {
         public bool carving { get; set; }
         public Vector3 center { get; set; }
-        public Vector3 size { get; set; } = Vector3.one;
-        public float radius { get; set; } = 0.5f;
-        public float height { get; set; } = 2f;
     }
 }

@@ -17,18 +17,13 @@ namespace UnityEngine
             set { m_name = value; }
         }
 
-        // A field-for-field copy with its own id (Instantiate of assets such as materials).
+        // A field-for-field copy with its own id (Instantiate of an asset such as a material).
         internal Object ShallowCopy()
         {
             Object copy = (Object)MemberwiseClone();
             copy.m_instanceId = s_nextId++;
             copy.m_destroyed = false;
             return copy;
-        }
-
-        public int GetInstanceID()
-        {
-            return m_instanceId;
         }
 
         public override string ToString()
@@ -91,29 +86,24 @@ namespace UnityEngine
             return (T)Instantiate((Object)original);
         }
 
+        // A copy of the object (with its children and components when it is a GameObject or a
+        // component) put into the running world; the copy's root is named "<name>(Clone)".
         public static Object Instantiate(Object original)
         {
             if (original == null)
             {
                 throw new ArgumentException("The Object you want to instantiate is null.");
             }
-            return Cloner.Clone(original, null, null);
+            return Cloner.Clone(original);
         }
 
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            if (original == null)
-            {
-                throw new ArgumentException("The Object you want to instantiate is null.");
-            }
-            return Cloner.Clone(original, position, rotation);
-        }
-
+        // At the end of the frame.
         public static void Destroy(Object obj)
         {
             Destroy(obj, 0f);
         }
 
+        // At the end of the first frame at least t (game) seconds from now.
         public static void Destroy(Object obj, float t)
         {
             if ((object)obj == null)
@@ -132,6 +122,7 @@ namespace UnityEngine
             World.DestroyNow(obj);
         }
 
+        // Keeps the root of the object through scene loads.
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target as GameObject;

@@ -3,21 +3,10 @@ using System;
 
 namespace UnityEngine
 {
-    public enum CameraClearFlags
-    {
-        Skybox = 1,
-        Color = 2,
-        SolidColor = 2,
-        Depth = 3,
-        Nothing = 4
-    }
-
     public class Renderer : Component
     {
         private Material m_material;
         private Material[] m_materials;
-
-        public bool enabled { get; set; } = true;
 
         public Material material
         {
@@ -32,12 +21,6 @@ namespace UnityEngine
             set { m_material = value; }
         }
 
-        public Material sharedMaterial
-        {
-            get { return material; }
-            set { material = value; }
-        }
-
         public Material[] materials
         {
             get
@@ -50,14 +33,6 @@ namespace UnityEngine
             }
             set { m_materials = value; }
         }
-
-        public Material[] sharedMaterials
-        {
-            get { return materials; }
-            set { materials = value; }
-        }
-
-        public int sortingOrder { get; set; }
     }
 
     public class MeshRenderer : Renderer
@@ -75,20 +50,16 @@ namespace UnityEngine
         public float farClipPlane { get; set; } = 1000f;
         public float orthographicSize { get; set; } = 5f;
         public bool orthographic { get; set; }
-        public float depth { get; set; }
-        public int cullingMask { get; set; } = -1;
-        public Color backgroundColor { get; set; } = new Color(0.19f, 0.3f, 0.47f, 0f);
-        public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
         public RenderTexture targetTexture { get; set; }
 
-        // The first enabled camera tagged "MainCamera" in the running world.
+        // The first enabled camera on an active object tagged "MainCamera" in the running world.
         public static Camera main
         {
             get
             {
                 foreach (GameObject go in World.AllObjects())
                 {
-                    if (go.CompareTag("MainCamera") && go.activeInHierarchy)
+                    if (go.tag == "MainCamera" && go.activeInHierarchy)
                     {
                         Camera c = go.GetComponent<Camera>();
                         if (c != null && c.enabled)
@@ -101,82 +72,46 @@ namespace UnityEngine
             }
         }
 
-        public int pixelWidth
+        private int PixelWidth
         {
             get { return targetTexture != null ? targetTexture.width : Screen.width; }
         }
 
-        public int pixelHeight
+        private int PixelHeight
         {
             get { return targetTexture != null ? targetTexture.height : Screen.height; }
-        }
-
-        public float aspect
-        {
-            get { return (float)pixelWidth / pixelHeight; }
         }
 
         public void Render()
         {
         }
 
-        // Screen x, y in pixels and z as the distance in front of the camera.
+        // The view half-extents at distance z in front of the camera.
+        private void HalfSize(float z, out float halfW, out float halfH)
+        {
+            halfH = orthographic ? orthographicSize : (float)Math.Tan(fieldOfView * 0.5 * Math.PI / 180.0) * z;
+            halfW = halfH * PixelWidth / PixelHeight;
+        }
+
+        // Screen x, y in pixels (origin bottom left) and z as the distance in front of the camera.
         public Vector3 WorldToScreenPoint(Vector3 position)
         {
             Transform t = transform;
             Vector3 v = Quaternion.Inverse(t.rotation) * (position - t.position);
-            float halfH;
             float halfW;
-            if (orthographic)
-            {
-                halfH = orthographicSize;
-                halfW = halfH * aspect;
-            }
-            else
-            {
-                float z = Math.Abs(v.z) < 1E-6f ? 1E-6f : v.z;
-                halfH = (float)Math.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad) * z;
-                halfW = halfH * aspect;
-            }
-            float sx = (v.x / halfW + 1f) * 0.5f * pixelWidth;
-            float sy = (v.y / halfH + 1f) * 0.5f * pixelHeight;
-            return new Vector3(sx, sy, v.z);
+            float halfH;
+            HalfSize(Math.Abs(v.z) < 1E-6f ? 1E-6f : v.z, out halfW, out halfH);
+            return new Vector3((v.x / halfW + 1f) * 0.5f * PixelWidth, (v.y / halfH + 1f) * 0.5f * PixelHeight, v.z);
         }
 
         public Vector3 ScreenToWorldPoint(Vector3 position)
         {
-            float z = position.z;
+            float halfW;
             float halfH;
-            if (orthographic)
-            {
-                halfH = orthographicSize;
-            }
-            else
-            {
-                halfH = (float)Math.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad) * z;
-            }
-            float halfW = halfH * aspect;
-            Vector3 v = new Vector3((position.x / pixelWidth * 2f - 1f) * halfW, (position.y / pixelHeight * 2f - 1f) * halfH, z);
+            HalfSize(position.z, out halfW, out halfH);
+            Vector3 v = new Vector3((position.x / PixelWidth * 2f - 1f) * halfW, (position.y / PixelHeight * 2f - 1f) * halfH, position.z);
             Transform t = transform;
             return t.position + t.rotation * v;
-        }
-
-        public Vector3 WorldToViewportPoint(Vector3 position)
-        {
-            Vector3 s = WorldToScreenPoint(position);
-            return new Vector3(s.x / pixelWidth, s.y / pixelHeight, s.z);
-        }
-
-        public Vector3 ViewportToWorldPoint(Vector3 position)
-        {
-            return ScreenToWorldPoint(new Vector3(position.x * pixelWidth, position.y * pixelHeight, position.z));
-        }
-
-        public Ray ScreenPointToRay(Vector3 position)
-        {
-            Vector3 origin = ScreenToWorldPoint(new Vector3(position.x, position.y, nearClipPlane));
-            Vector3 far = ScreenToWorldPoint(new Vector3(position.x, position.y, nearClipPlane + 1f));
-            return new Ray(origin, far - origin);
         }
     }
 }

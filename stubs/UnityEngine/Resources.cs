@@ -15,11 +15,6 @@ namespace UnityEngine
             return Load(path, typeof(T)) as T;
         }
 
-        public static Object Load(string path)
-        {
-            return Load(path, typeof(Object));
-        }
-
         public static Object Load(string path, Type systemTypeInstance)
         {
             if (string.IsNullOrEmpty(path) || systemTypeInstance == null)
@@ -120,10 +115,6 @@ namespace UnityEngine
             AsyncOperation op = new AsyncOperation();
             op.m_isDone = true;
             return op;
-        }
-
-        public static void UnloadAsset(Object assetToUnload)
-        {
         }
 
         // The file at root/relative, matching names case-insensitively when there is no exact match.
@@ -246,10 +237,6 @@ namespace UnityEngine
         public Object LoadAsset(string name, Type type)
         {
             return null;
-        }
-
-        public void Unload(bool unloadAllLoadedObjects)
-        {
         }
     }
 }

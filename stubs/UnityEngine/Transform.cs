@@ -1,16 +1,10 @@
-// Stand-in for UnityEngine (Unity 5.4 API): Transform (hierarchy, local/world position, rotation and scale).
+// Stand-in for UnityEngine (Unity 5.4 API): Transform (hierarchy; world values are the parents' position, rotation and scale applied to the local ones).
 using System;
 using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum Space
-    {
-        World = 0,
-        Self = 1
-    }
-
     public class Transform : Component, IEnumerable
     {
         internal Transform m_parent;
@@ -23,41 +17,34 @@ namespace UnityEngine
         {
         }
 
-        public bool hasChanged { get; set; }
-
         public Vector3 localPosition
         {
             get { return m_localPosition; }
-            set { m_localPosition = value; hasChanged = true; }
+            set { m_localPosition = value; }
         }
 
         public Quaternion localRotation
         {
             get { return m_localRotation; }
-            set { m_localRotation = value; hasChanged = true; }
+            set { m_localRotation = value; }
         }
 
         public Vector3 localScale
         {
             get { return m_localScale; }
-            set { m_localScale = value; hasChanged = true; }
+            set { m_localScale = value; }
         }
 
         public Vector3 position
         {
             get { return m_parent == null ? m_localPosition : m_parent.TransformPoint(m_localPosition); }
-            set { localPosition = m_parent == null ? value : m_parent.InverseTransformPoint(value); }
+            set { m_localPosition = m_parent == null ? value : m_parent.InverseTransformPoint(value); }
         }
 
         public Quaternion rotation
         {
             get { return m_parent == null ? m_localRotation : m_parent.rotation * m_localRotation; }
-            set { localRotation = m_parent == null ? value : Quaternion.Inverse(m_parent.rotation) * value; }
-        }
-
-        public Vector3 lossyScale
-        {
-            get { return m_parent == null ? m_localScale : Vector3.Scale(m_parent.lossyScale, m_localScale); }
+            set { m_localRotation = m_parent == null ? value : Quaternion.Inverse(m_parent.rotation) * value; }
         }
 
         public Vector3 eulerAngles
@@ -69,37 +56,17 @@ namespace UnityEngine
         public Vector3 localEulerAngles
         {
             get { return m_localRotation.eulerAngles; }
-            set { localRotation = Quaternion.Euler(value); }
+            set { m_localRotation = Quaternion.Euler(value); }
         }
 
         public Vector3 forward
         {
             get { return rotation * Vector3.forward; }
-            set { rotation = Quaternion.LookRotation(value); }
         }
 
-        public Vector3 right
+        private Vector3 LossyScale
         {
-            get { return rotation * Vector3.right; }
-        }
-
-        public Vector3 up
-        {
-            get { return rotation * Vector3.up; }
-        }
-
-        public Matrix4x4 localToWorldMatrix
-        {
-            get
-            {
-                Matrix4x4 local = Matrix4x4.TRS(m_localPosition, m_localRotation, m_localScale);
-                return m_parent == null ? local : m_parent.localToWorldMatrix * local;
-            }
-        }
-
-        public Matrix4x4 worldToLocalMatrix
-        {
-            get { return localToWorldMatrix.inverse; }
+            get { return m_parent == null ? m_localScale : Vector3.Scale(m_parent.LossyScale, m_localScale); }
         }
 
         public Vector3 TransformPoint(Vector3 p)
@@ -108,12 +75,7 @@ namespace UnityEngine
             return m_parent == null ? inParent : m_parent.TransformPoint(inParent);
         }
 
-        public Vector3 TransformPoint(float x, float y, float z)
-        {
-            return TransformPoint(new Vector3(x, y, z));
-        }
-
-        public Vector3 InverseTransformPoint(Vector3 p)
+        internal Vector3 InverseTransformPoint(Vector3 p)
         {
             Vector3 inParent = m_parent == null ? p : m_parent.InverseTransformPoint(p);
             Vector3 v = Quaternion.Inverse(m_localRotation) * (inParent - m_localPosition);
@@ -125,118 +87,41 @@ namespace UnityEngine
             return rotation * d;
         }
 
-        public Vector3 TransformDirection(float x, float y, float z)
-        {
-            return TransformDirection(new Vector3(x, y, z));
-        }
-
-        public Vector3 InverseTransformDirection(Vector3 d)
-        {
-            return Quaternion.Inverse(rotation) * d;
-        }
-
-        public Vector3 TransformVector(Vector3 v)
-        {
-            return TransformPoint(v) - TransformPoint(Vector3.zero);
-        }
-
-        public Vector3 InverseTransformVector(Vector3 v)
-        {
-            return InverseTransformPoint(v) - InverseTransformPoint(Vector3.zero);
-        }
-
         private static float SafeDiv(float a, float b)
         {
             return b == 0f ? 0f : a / b;
         }
 
+        // Moves along the object's own axes.
         public void Translate(Vector3 translation)
         {
-            Translate(translation, Space.Self);
-        }
-
-        public void Translate(Vector3 translation, Space relativeTo)
-        {
-            position = position + (relativeTo == Space.Self ? TransformDirection(translation) : translation);
+            position = position + TransformDirection(translation);
         }
 
         public void Translate(float x, float y, float z)
         {
-            Translate(new Vector3(x, y, z), Space.Self);
+            Translate(new Vector3(x, y, z));
         }
 
-        public void Translate(float x, float y, float z, Space relativeTo)
-        {
-            Translate(new Vector3(x, y, z), relativeTo);
-        }
-
+        // Turns about the object's own axes.
         public void Rotate(Vector3 eulerAngles)
         {
-            Rotate(eulerAngles, Space.Self);
-        }
-
-        public void Rotate(Vector3 eulerAngles, Space relativeTo)
-        {
-            Quaternion q = Quaternion.Euler(eulerAngles);
-            if (relativeTo == Space.Self)
-            {
-                localRotation = m_localRotation * q;
-            }
-            else
-            {
-                rotation = q * rotation;
-            }
-        }
-
-        public void Rotate(float x, float y, float z)
-        {
-            Rotate(new Vector3(x, y, z), Space.Self);
-        }
-
-        public void Rotate(Vector3 axis, float angle)
-        {
-            localRotation = m_localRotation * Quaternion.AngleAxis(angle, axis);
+            m_localRotation = m_localRotation * Quaternion.Euler(eulerAngles);
         }
 
         public void LookAt(Vector3 worldPosition)
         {
-            LookAt(worldPosition, Vector3.up);
-        }
-
-        public void LookAt(Vector3 worldPosition, Vector3 worldUp)
-        {
             Vector3 dir = worldPosition - position;
             if (dir.sqrMagnitude > 0f)
             {
-                rotation = Quaternion.LookRotation(dir, worldUp);
-            }
-        }
-
-        public void LookAt(Transform target)
-        {
-            if (target != null)
-            {
-                LookAt(target.position, Vector3.up);
+                rotation = Quaternion.LookRotation(dir, Vector3.up);
             }
         }
 
         public Transform parent
         {
             get { return m_parent; }
-            set { SetParent(value, true); }
-        }
-
-        public Transform root
-        {
-            get
-            {
-                Transform t = this;
-                while (t.m_parent != null)
-                {
-                    t = t.m_parent;
-                }
-                return t;
-            }
+            set { SetParent(value); }
         }
 
         public int childCount
@@ -244,18 +129,11 @@ namespace UnityEngine
             get { return m_children.Count; }
         }
 
+        // Keeps the world position, rotation and scale. Moving under an inactive parent (or out
+        // of one) sends OnDisable (OnEnable) as the active state in the hierarchy changes.
         public void SetParent(Transform parent)
         {
-            SetParent(parent, true);
-        }
-
-        public void SetParent(Transform parent, bool worldPositionStays)
-        {
-            if ((object)parent == (object)m_parent)
-            {
-                return;
-            }
-            if (m_destroyed || ((object)parent != null && parent.m_destroyed))
+            if ((object)parent == (object)m_parent || m_destroyed || ((object)parent != null && parent.m_destroyed))
             {
                 return;
             }
@@ -271,7 +149,7 @@ namespace UnityEngine
             bool wasActive = go.activeInHierarchy;
             Vector3 worldPos = position;
             Quaternion worldRot = rotation;
-            Vector3 worldScale = lossyScale;
+            Vector3 worldScale = LossyScale;
             if (m_parent != null)
             {
                 m_parent.m_children.Remove(this);
@@ -281,14 +159,10 @@ namespace UnityEngine
             {
                 parent.m_children.Add(this);
             }
-            if (worldPositionStays)
-            {
-                position = worldPos;
-                rotation = worldRot;
-                Vector3 ps = parent == null ? Vector3.one : parent.lossyScale;
-                localScale = new Vector3(SafeDiv(worldScale.x, ps.x), SafeDiv(worldScale.y, ps.y), SafeDiv(worldScale.z, ps.z));
-            }
-            hasChanged = true;
+            position = worldPos;
+            rotation = worldRot;
+            Vector3 ps = parent == null ? Vector3.one : parent.LossyScale;
+            m_localScale = new Vector3(SafeDiv(worldScale.x, ps.x), SafeDiv(worldScale.y, ps.y), SafeDiv(worldScale.z, ps.z));
             bool nowActive = go.activeInHierarchy;
             if (go.m_inWorld && wasActive != nowActive)
             {
@@ -300,11 +174,12 @@ namespace UnityEngine
         {
             if (index < 0 || index >= m_children.Count)
             {
-                throw new UnityException("Transform child out of bounds");
+                throw new ArgumentOutOfRangeException("index", "Transform child out of bounds");
             }
             return m_children[index];
         }
 
+        // A descendant by name or by path ("a/b/c"), active or not.
         public Transform Find(string name)
         {
             if (name == null)
@@ -319,19 +194,12 @@ namespace UnityEngine
                     continue;
                 }
                 Transform next = null;
-                if (part == "..")
+                foreach (Transform c in t.m_children)
                 {
-                    next = t.m_parent;
-                }
-                else
-                {
-                    foreach (Transform c in t.m_children)
+                    if (c.name == part)
                     {
-                        if (c.name == part)
-                        {
-                            next = c;
-                            break;
-                        }
+                        next = c;
+                        break;
                     }
                 }
                 if (next == null)
@@ -343,71 +211,10 @@ namespace UnityEngine
             return t;
         }
 
-        public Transform FindChild(string name)
-        {
-            return Find(name);
-        }
-
-        public bool IsChildOf(Transform parent)
-        {
-            for (Transform t = this; t != null; t = t.m_parent)
-            {
-                if (t == parent)
-                {
-                    return true;
-                }
-            }
-            return false;
-        }
-
-        public void DetachChildren()
-        {
-            foreach (Transform c in m_children.ToArray())
-            {
-                c.SetParent(null, true);
-            }
-        }
-
-        public int GetSiblingIndex()
-        {
-            return m_parent == null ? World.RootIndex(gameObject) : m_parent.m_children.IndexOf(this);
-        }
-
-        public void SetSiblingIndex(int index)
-        {
-            if (m_parent == null)
-            {
-                return;
-            }
-            List<Transform> list = m_parent.m_children;
-            list.Remove(this);
-            list.Insert(Math.Max(0, Math.Min(index, list.Count)), this);
-        }
-
-        public void SetAsFirstSibling()
-        {
-            SetSiblingIndex(0);
-        }
-
-        public void SetAsLastSibling()
-        {
-            SetSiblingIndex(int.MaxValue);
-        }
-
+        // The children (a snapshot, so the loop may move or destroy them).
         public IEnumerator GetEnumerator()
         {
             return m_children.ToArray().GetEnumerator();
-        }
-    }
-
-    public class UnityException : Exception
-    {
-        public UnityException()
-        {
-        }
-
-        public UnityException(string message) : base(message)
-        {
         }
     }
 }

@@ -252,7 +252,7 @@ namespace UnityEngine
             {
                 foreach (RequireComponent rc in c.GetType().GetCustomAttributes(typeof(RequireComponent), true))
                 {
-                    foreach (Type req in new Type[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
+                    foreach (Type req in new Type[] { rc.m_Type0 })
                     {
                         if (req != null && !req.IsAbstract && go.GetComponent(req) == null)
                         {
@@ -372,25 +372,10 @@ namespace UnityEngine
                 float[] v = Floats(raw, 3);
                 return new Vector3(v[0], v[1], v[2]);
             }
-            if (type == typeof(Vector4))
-            {
-                float[] v = Floats(raw, 4);
-                return new Vector4(v[0], v[1], v[2], v[3]);
-            }
-            if (type == typeof(Quaternion))
-            {
-                float[] v = Floats(raw, 3);
-                return Quaternion.Euler(v[0], v[1], v[2]);
-            }
             if (type == typeof(Color))
             {
                 float[] v = Floats(raw, 4, 1f);
                 return new Color(v[0], v[1], v[2], v[3]);
-            }
-            if (type == typeof(Rect))
-            {
-                float[] v = Floats(raw, 4);
-                return new Rect(v[0], v[1], v[2], v[3]);
             }
             if (type.IsPrimitive)
             {

@@ -1,7 +1,6 @@
 // Stand-in for UnityEngine (Unity 5.4 API): WWW and WWWForm (real HTTP through System.Net.Http; replies complete on the main thread's next frame).
 using System;
 using System.Collections.Concurrent;
-using System.Collections.Generic;
 using System.Net;
 using System.Net.Http;
 using System.Text;
@@ -20,13 +19,8 @@ namespace UnityEngine
         private bool m_isDone;
         private string m_error;
         private byte[] m_bytes = new byte[0];
-        private Dictionary<string, string> m_responseHeaders = new Dictionary<string, string>();
 
         public WWW(string url) : this(url, (byte[])null)
-        {
-        }
-
-        public WWW(string url, WWWForm form) : this(url, form == null ? null : form.data)
         {
         }
 
@@ -51,7 +45,7 @@ namespace UnityEngine
             catch (Exception e)
             {
                 string message = e.Message;
-                s_completed.Enqueue(() => Complete(message, new byte[0], null));
+                s_completed.Enqueue(() => Complete(message, new byte[0]));
                 return;
             }
             Task.Run(() => Send(request));
@@ -64,35 +58,22 @@ namespace UnityEngine
                 using (HttpResponseMessage response = await s_client.SendAsync(request, m_cancel.Token).ConfigureAwait(false))
                 {
                     byte[] body = await response.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
-                    Dictionary<string, string> headers = new Dictionary<string, string>();
-                    foreach (KeyValuePair<string, IEnumerable<string>> h in response.Headers)
-                    {
-                        headers[h.Key.ToUpperInvariant()] = string.Join(", ", h.Value);
-                    }
-                    foreach (KeyValuePair<string, IEnumerable<string>> h in response.Content.Headers)
-                    {
-                        headers[h.Key.ToUpperInvariant()] = string.Join(", ", h.Value);
-                    }
                     int code = (int)response.StatusCode;
                     string error = code >= 200 && code < 300 ? null : code + " " + response.ReasonPhrase;
-                    s_completed.Enqueue(() => Complete(error, body, headers));
+                    s_completed.Enqueue(() => Complete(error, body));
                 }
             }
             catch (Exception e)
             {
                 string message = e is TaskCanceledException ? "Request timeout" : e.Message;
-                s_completed.Enqueue(() => Complete(message, new byte[0], null));
+                s_completed.Enqueue(() => Complete(message, new byte[0]));
             }
         }
 
-        private void Complete(string error, byte[] body, Dictionary<string, string> headers)
+        private void Complete(string error, byte[] body)
         {
             m_error = error;
             m_bytes = body ?? new byte[0];
-            if (headers != null)
-            {
-                m_responseHeaders = headers;
-            }
             m_isDone = true;
         }
 
@@ -116,11 +97,6 @@ namespace UnityEngine
             get { return m_isDone; }
         }
 
-        public float progress
-        {
-            get { return m_isDone ? 1f : 0f; }
-        }
-
         public string error
         {
             get { return m_error; }
@@ -131,11 +107,6 @@ namespace UnityEngine
             get { return m_bytes; }
         }
 
-        public int bytesDownloaded
-        {
-            get { return m_bytes.Length; }
-        }
-
         public string text
         {
             get { return m_isDone ? new UTF8Encoding(false).GetString(m_bytes).TrimStart('\uFEFF') : ""; }
@@ -144,11 +115,6 @@ namespace UnityEngine
         public Texture2D texture
         {
             get { return new Texture2D(m_bytes); }
-        }
-
-        public Dictionary<string, string> responseHeaders
-        {
-            get { return m_responseHeaders; }
         }
 
         public void Dispose()
@@ -163,11 +129,6 @@ namespace UnityEngine
         public static string EscapeURL(string s)
         {
             return s == null ? null : WebUtility.UrlEncode(s);
-        }
-
-        public static string UnEscapeURL(string s)
-        {
-            return s == null ? null : WebUtility.UrlDecode(s);
         }
     }
 
@@ -184,24 +145,9 @@ namespace UnityEngine
             m_body.Append(WWW.EscapeURL(fieldName)).Append('=').Append(WWW.EscapeURL(value ?? ""));
         }
 
-        public void AddField(string fieldName, int i)
-        {
-            AddField(fieldName, i.ToString(System.Globalization.CultureInfo.InvariantCulture));
-        }
-
         public byte[] data
         {
             get { return Encoding.UTF8.GetBytes(m_body.ToString()); }
-        }
-
-        public Dictionary<string, string> headers
-        {
-            get
-            {
-                Dictionary<string, string> h = new Dictionary<string, string>();
-                h["Content-Type"] = "application/x-www-form-urlencoded";
-                return h;
-            }
         }
     }
 }

@@ -37,8 +37,6 @@ namespace UnityEngine
         private static bool s_inFrame;
         private static bool s_quitDone;
 
-        public static string ActiveSceneName;
-
         // The thread that runs the frames (the first to load a scene or run a frame).
         private static int s_mainThread;
 
@@ -78,11 +76,6 @@ namespace UnityEngine
                 }
             }
             return roots;
-        }
-
-        public static int RootIndex(GameObject go)
-        {
-            return Roots().IndexOf(go);
         }
 
         // Depth-first over the roots, active objects only. A name with '/' is matched as a path
@@ -155,7 +148,7 @@ namespace UnityEngine
             {
                 foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
                 {
-                    foreach (Type req in new Type[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
+                    foreach (Type req in new Type[] { rc.m_Type0 })
                     {
                         if (req != null && go.GetComponent(req) == null)
                         {
@@ -730,7 +723,6 @@ namespace UnityEngine
                     DestroyNow(go);
                 }
             }
-            ActiveSceneName = name;
             EnterWorld(built);
         }
 
