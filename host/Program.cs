@@ -89,6 +89,7 @@ public static class Program
             {
                 EngineDriver.SetKey(released.Value, false);
                 released = null;
+                continue;
             }
             if (clock.Elapsed.TotalSeconds < busyUntil)
             {

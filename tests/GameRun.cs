@@ -14,6 +14,9 @@ public sealed class GameRun : IDisposable
     public readonly GameServer.Server Server = new GameServer.Server();
     public readonly string DataDir = Path.Combine(Path.GetTempPath(), "gametest-" + Guid.NewGuid().ToString("N"));
     public readonly StringBuilder ServerLog = new StringBuilder();
+    // More start-program arguments (e.g. "--lua"), and the folder it starts in (null: this process's).
+    public string[] HostArgs = new string[0];
+    public string WorkingDirectory;
 
     public GameRun()
     {
@@ -26,12 +29,30 @@ public sealed class GameRun : IDisposable
     /// </summary>
     public string Play(params string[] commands)
     {
+        return Play(null, commands);
+    }
+
+    /// <summary>
+    /// One start of the game in steps, for what is known only while it runs (e.g. a verification
+    /// code the server sent): once the game has done the commands sent so far (their waits too),
+    /// NEXT gets the output so far and gives the next commands; none (or null) quits.
+    /// </summary>
+    public string Play(Func<string, string[]> next, params string[] commands)
+    {
         ProcessStartInfo info = new ProcessStartInfo("dotnet");
         info.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Host.dll"));
         info.ArgumentList.Add("--data");
         info.ArgumentList.Add(DataDir);
         info.ArgumentList.Add("--server");
         info.ArgumentList.Add(Server.Url);
+        foreach (string arg in HostArgs)
+        {
+            info.ArgumentList.Add(arg);
+        }
+        if (WorkingDirectory != null)
+        {
+            info.WorkingDirectory = WorkingDirectory;
+        }
         info.RedirectStandardInput = true;
         info.RedirectStandardOutput = true;
         info.RedirectStandardError = true;
@@ -47,6 +68,27 @@ public sealed class GameRun : IDisposable
             {
                 process.StandardInput.WriteLine(command);
             }
+            DateTime deadline = DateTime.Now.AddMinutes(5);
+            for (int step = 1; next != null; step++)
+            {
+                // "wait 0" is echoed only when every command before it is done (so the caller's
+                // commands should not hold a "wait 0" of their own).
+                process.StandardInput.WriteLine("wait 0");
+                string sofar;
+                while (Occurrences(sofar = Snapshot(output), "\n> wait 0\n") < step && !process.HasExited && DateTime.Now < deadline)
+                {
+                    System.Threading.Thread.Sleep(20);
+                }
+                string[] more = process.HasExited ? null : next(sofar);
+                if (more == null || more.Length == 0)
+                {
+                    break;
+                }
+                foreach (string command in more)
+                {
+                    process.StandardInput.WriteLine(command);
+                }
+            }
             process.StandardInput.WriteLine("quit");
             process.StandardInput.Close();
             if (!process.WaitForExit(300000))
@@ -57,6 +99,24 @@ public sealed class GameRun : IDisposable
             process.WaitForExit();
         }
         return output.ToString();
+    }
+
+    static string Snapshot(StringBuilder output)
+    {
+        lock (output)
+        {
+            return "\n" + output;
+        }
+    }
+
+    static int Occurrences(string text, string part)
+    {
+        int n = 0;
+        for (int at = text.IndexOf(part, StringComparison.Ordinal); at >= 0; at = text.IndexOf(part, at + 1, StringComparison.Ordinal))
+        {
+            n++;
+        }
+        return n;
     }
 
     /// <summary>
