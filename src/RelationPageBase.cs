@@ -34,6 +34,7 @@ public class RelationPageBase : UIBaseItem
         if (f != num) num++;
         pageCtrl.totalPage = num;
         totalCount = count;
+        if (onTotalChanged != null) onTotalChanged(pageIndex);
     }
     protected override void OnConfig()
     {

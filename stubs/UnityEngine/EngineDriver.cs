@@ -27,7 +27,8 @@ namespace UnityEngine
             World.RequestSceneLoad(name, null);
         }
 
-        // One frame: time advance, input edges, finished WWW requests, async scene loads, Start,
+        // One frame: time advance, input edges, finished WWW requests, messages from the phone side
+        // (UnityImplTools), async scene loads, Start,
         // FixedUpdate, Update, coroutines, nav agents, LateUpdate, end-of-frame coroutines,
         // destroys, a pending scene load, and the quit if one was asked for.
         public static void Frame()

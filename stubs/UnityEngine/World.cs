@@ -28,6 +28,7 @@ namespace UnityEngine
         private static readonly List<GameObject> s_objects = new List<GameObject>();
         private static readonly List<MonoBehaviour> s_behaviours = new List<MonoBehaviour>();
         private static readonly List<NavMeshAgent> s_agents = new List<NavMeshAgent>();
+        private static readonly List<Component> s_shapes = new List<Component>();
         private static readonly List<KeyValuePair<Object, float>> s_pendingDestroy = new List<KeyValuePair<Object, float>>();
         private static readonly HashSet<Object> s_destroying = new HashSet<Object>();
         private static readonly Dictionary<Type, MethodInfo[]> s_messages = new Dictionary<Type, MethodInfo[]>();
@@ -190,6 +191,10 @@ namespace UnityEngine
             {
                 s_agents.Add(agent);
             }
+            if (c is Collider || c is NavMeshObstacle)
+            {
+                s_shapes.Add(c);
+            }
         }
 
         private static void Unregister(Component c)
@@ -205,6 +210,17 @@ namespace UnityEngine
             {
                 s_agents.Remove(agent);
             }
+            if (c is Collider || c is NavMeshObstacle)
+            {
+                s_shapes.Remove(c);
+            }
+        }
+
+        // The colliders and nav-mesh obstacles of the running world (active or not), for Physics
+        // and NavMesh.
+        public static List<Component> Shapes
+        {
+            get { return s_shapes; }
         }
 
         // Puts built objects (a scene's roots or a clone) into the running world, then sends
@@ -770,6 +786,7 @@ namespace UnityEngine
                 Time.Advance();
                 Input.BeginFrame();
                 WWW.CompletePending();
+                NativeMessages.Deliver();
                 if (s_asyncScenes.Count > 0)
                 {
                     KeyValuePair<string, AsyncOperation>[] loads = s_asyncScenes.ToArray();
