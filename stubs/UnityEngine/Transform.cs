@@ -64,7 +64,7 @@ namespace UnityEngine
             get { return rotation * Vector3.forward; }
         }
 
-        private Vector3 LossyScale
+        internal Vector3 LossyScale
         {
             get { return m_parent == null ? m_localScale : Vector3.Scale(m_parent.LossyScale, m_localScale); }
         }
