@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Like button for one uid. It tracks free likes and turns each result into an onLikeAdd
+/// Like button for one uid. It tracks free likes and turns each like result into an onLikeAdd
 /// notification.
 /// </summary>
 public class LikeButton : UIBaseItem
@@ -38,7 +38,7 @@ public class LikeButton : UIBaseItem
         {
             currUid = data.ToString();
             // Each SetData with a uid fetches the free count; showing the button fetches it again.
-            NetworkUpdater.Instance.HttpReqGetFreeLikeNum(OnFreeLikeResult, currUid);
+            NetworkUpdater.Instance.HttpReqGetFreeLikeNum(OnFreeNumResult, currUid);
         }
     }
 
@@ -83,7 +83,7 @@ public class LikeButton : UIBaseItem
     {
         if (!string.IsNullOrEmpty(currUid))
         {
-            NetworkUpdater.Instance.HttpReqGetFreeLikeNum(OnFreeLikeResult, currUid);
+            NetworkUpdater.Instance.HttpReqGetFreeLikeNum(OnFreeNumResult, currUid);
         }
     }
 
@@ -92,8 +92,15 @@ public class LikeButton : UIBaseItem
     }
 
     /// <summary>
-    /// Handles both the free-count query and the like replies. Result 1 triggers onLikeAdd, and
-    /// free_num always updates the count.
+    /// The free-count query's reply only updates the count.
+    /// </summary>
+    private void OnFreeNumResult(LitJson.JsonData json)
+    {
+        ChangeFreeNum(int.Parse(json["free_num"].ToString()));
+    }
+
+    /// <summary>
+    /// Handles the like replies. Result 1 triggers onLikeAdd, and free_num always updates the count.
     /// </summary>
     public void OnFreeLikeResult(LitJson.JsonData json)
     {

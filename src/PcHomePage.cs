@@ -43,7 +43,6 @@ public class PcHomePage : UIBaseItem
     private UISprite inputTextBg;
     private string voiceVer;
     private UserInfoVo userVo;
-    private int subscribeStatus = -1;
 
     public PcHomePage(GameObject go) : base(go)
     {
@@ -213,7 +212,7 @@ public class PcHomePage : UIBaseItem
         likeBtn.SetData(uId);
         likeCountLb.text = "0";
         // -1 marks the subscribe state as not yet known for this showing.
-        subscribeStatus = -1;
+        userVo.subscribeStatus = -1;
         itemList.SetActive(false);
         // Lets remark edits made elsewhere refresh the remark label while this page is active.
         UserInfoVo.AddRemarkCallBack(remarkChanged);

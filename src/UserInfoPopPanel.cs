@@ -69,7 +69,7 @@ public class UserInfoPopPanel : Mediator
 
         // GetData always returns an entry, creating an empty one for an unknown uid. An empty
         // entry is never valid, because its lastTime starts beyond the timeout.
-        UserInfoVo vo = UserInfoVo.GetData(uid);
+        vo = UserInfoVo.GetData(uid);
         if (vo.IsValid())
         {
             ShowUserInfo(vo);

@@ -4,6 +4,9 @@ using System.IO;
 using System.Text;
 using Xunit;
 
+// Each game runs on the wall clock: one at a time, so that a loaded machine does not slow them.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 /// <summary>
 /// Starts the real program as the start program does: the server stand-in in this process on a
 /// free port, the game as the host program in a child process with its own PlayerPrefs folder, and
