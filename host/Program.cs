@@ -17,6 +17,8 @@ public static class Program
     public static int Main(string[] args)
     {
         Console.OutputEncoding = Encoding.UTF8;
+        System.Globalization.CultureInfo.DefaultThreadCurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
+        System.Globalization.CultureInfo.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
         string data = Path.Combine(Directory.GetCurrentDirectory(), ".playerdata");
         string script = null;
         bool lua = false;
@@ -167,7 +169,15 @@ public static class Program
     {
         int space = rest.IndexOf(' ');
         string path = space < 0 ? rest : rest.Substring(0, space);
-        Find(path).GetComponent<UIInput>().value = space < 0 ? "" : rest.Substring(space + 1);
+        string text = space < 0 ? "" : rest.Substring(space + 1);
+        GameObject go = Find(path);
+        UIProgressBar slider = go.GetComponent<UIProgressBar>();
+        if (slider != null)
+        {
+            slider.value = float.Parse(text);
+            return;
+        }
+        go.GetComponent<UIInput>().value = text;
     }
 
     /// <summary>
@@ -242,6 +252,11 @@ public static class Program
             if (inputBox != null)
             {
                 sb.Append(" input=\"" + inputBox.value + "\"");
+            }
+            UIProgressBar slider = go.GetComponent<UIProgressBar>();
+            if (slider != null)
+            {
+                sb.AppendFormat(" value={0:0.##}", slider.value);
             }
             UIToggle toggle = go.GetComponent<UIToggle>();
             if (toggle != null)

@@ -255,11 +255,11 @@ public class AccountTests
     /// The start program has no command for a slider, so the alpha slider is left alone.
     /// </summary>
     [Fact]
-    public void SoundAndControlSideSettingsAreReadBackAfterARestart()
+    public void SoundControlSideAndAlphaSettingsAreReadBackAfterARestart()
     {
         using (GameRun run = new GameRun())
         {
-            run.Play([.. Open, "click Tab2", "click BgSoundTg", "click GameSoundTg", "click Tab3", "click RightSp"]);
+            run.Play([.. Open, "click Tab2", "click BgSoundTg", "click GameSoundTg", "click Tab3", "click RightSp", "type alphaSlider 0.05"]);
             string output = run.Play([.. Open, "click Tab2", "show", "click Tab3", "show"]);
             string sound = GameRun.After(output, "show");
             Assert.Contains("GameSetting/BgSoundTg [off]", sound);
@@ -269,6 +269,7 @@ public class AccountTests
             Assert.Contains("OperationSetting/RightSp [on]", control);
             Assert.Contains("OperationSetting/RightBattleShow", control);
             Assert.DoesNotContain("OperationSetting/LeftBattleShow", control);
+            Assert.Contains("OperationSetting/alphaSlider value=0.1", control);
         }
     }
 
