@@ -1,4 +1,5 @@
 // Part of the stand-in for the game's account/social server: start-up, login and account endpoints.
+using System;
 using System.Linq;
 using LitJson;
 
@@ -17,7 +18,7 @@ namespace GameServer
             server.Route("login/uid", LoginUid);
             server.Route("login/username", LoginUsername);
             server.Route("login/phone", LoginPhone);
-            server.Route("reg_auth_code", RegAuthCode);
+            server.Route("reg_auth_code", NewPhoneAuthCode);
             server.Route("update/phone_password", UpdatePhonePassword);
             server.Route("find_password_auth_code", FindPasswordAuthCode);
             server.Route("update/find_password", UpdateFindPassword);
@@ -25,11 +26,11 @@ namespace GameServer
             server.Route("verify_modify_info_auth_code", VerifyModifyInfoAuthCode);
             server.Route("update/username", UpdateUsername);
             server.Route("update/password", UpdatePassword);
-            server.Route("change_phone_auth_code", ChangePhoneAuthCode);
+            server.Route("change_phone_auth_code", NewPhoneAuthCode);
             server.Route("update/change_phone", UpdateChangePhone);
-            server.Route("update/sex", UpdateSex);
-            server.Route("update/age", UpdateAge);
-            server.Route("social/change_head", ChangeHead);
+            server.Route("update/sex", req => SetInt(req, "sex", (a, v) => a.Sex = v, false));
+            server.Route("update/age", req => SetInt(req, "age", (a, v) => a.Age = v, false));
+            server.Route("social/change_head", req => SetInt(req, "head", (a, v) => a.Head = v, true));
             server.Route("single/get_client_version", GetClientVersion);
             server.Route("single/get_server_list", GetServerList);
             server.Route("invite", Invite);
@@ -81,10 +82,6 @@ namespace GameServer
         JsonData LoginPhone(Request req)
         {
             Account a = store.FindByPhone(req.Str("phone"));
-            if (a == null)
-            {
-                return Reply.Fail(Codes.NoUser);
-            }
             return CheckedLogin(a, req.Str("password"));
         }
 
@@ -113,7 +110,8 @@ namespace GameServer
             return Reply.Ok();
         }
 
-        JsonData RegAuthCode(Request req)
+        /// <summary>A code for a phone no account has yet (registering it, or moving to it).</summary>
+        JsonData NewPhoneAuthCode(Request req)
         {
             string phone = req.Str("phone");
             if (!IsPhone(phone))
@@ -277,20 +275,6 @@ namespace GameServer
             return Reply.Ok();
         }
 
-        JsonData ChangePhoneAuthCode(Request req)
-        {
-            string phone = req.Str("phone");
-            if (!IsPhone(phone))
-            {
-                return Reply.Fail(Codes.BadPhone);
-            }
-            if (store.FindByPhone(phone) != null)
-            {
-                return Reply.Fail(Codes.PhoneTaken);
-            }
-            return SendPhoneCode(phone);
-        }
-
         JsonData UpdateChangePhone(Request req)
         {
             Account a = store.FindAccount(req.Str("uid"));
@@ -313,53 +297,25 @@ namespace GameServer
             return Reply.Ok();
         }
 
-        JsonData UpdateSex(Request req)
+        /// <summary>update/sex, update/age and social/change_head: one whole number on the caller's account, echoed back if asked.</summary>
+        JsonData SetInt(Request req, string field, Action<Account, int> set, bool echo)
         {
             Account a = store.FindAccount(req.Str("uid"));
-            int sex;
+            int value;
             if (a == null)
             {
                 return Reply.Fail(Codes.NoUser);
             }
-            if (!req.TryInt("sex", out sex) || sex < 0 || sex > 2)
+            if (!req.TryInt(field, out value))
             {
                 return Reply.Fail(Codes.BadField);
             }
-            a.Sex = sex;
-            return Reply.Ok();
-        }
-
-        JsonData UpdateAge(Request req)
-        {
-            Account a = store.FindAccount(req.Str("uid"));
-            int age;
-            if (a == null)
-            {
-                return Reply.Fail(Codes.NoUser);
-            }
-            if (!req.TryInt("age", out age) || age < 0 || age > 150)
-            {
-                return Reply.Fail(Codes.BadField);
-            }
-            a.Age = age;
-            return Reply.Ok();
-        }
-
-        JsonData ChangeHead(Request req)
-        {
-            Account a = store.FindAccount(req.Str("uid"));
-            int head;
-            if (a == null)
-            {
-                return Reply.Fail(Codes.NoUser);
-            }
-            if (!req.TryInt("head", out head) || head < 1)
-            {
-                return Reply.Fail(Codes.BadField);
-            }
-            a.Head = head;
+            set(a, value);
             JsonData d = Reply.Ok();
-            d["head"] = a.Head;
+            if (echo)
+            {
+                d[field] = value;
+            }
             return d;
         }
 

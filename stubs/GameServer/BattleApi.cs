@@ -176,17 +176,10 @@ namespace GameServer
             return v < min ? min : (v > max ? max : v);
         }
 
-        /// <summary>The fid's account (the caller's own when fid is not sent).</summary>
-        Account Target(Request req)
-        {
-            string fid = req.Str("fid");
-            return store.FindAccount(fid.Length > 0 ? fid : req.Str("uid"));
-        }
-
         /// <summary>Averages over the player's battles, one decimal: the four bars and the score.</summary>
         JsonData TechniqueReport(Request req)
         {
-            Account a = Target(req);
+            Account a = store.FindTarget(req);
             if (a == null)
             {
                 return Reply.Fail(Codes.NoTarget);
@@ -209,7 +202,7 @@ namespace GameServer
 
         JsonData GameStar(Request req)
         {
-            Account a = Target(req);
+            Account a = store.FindTarget(req);
             if (a == null)
             {
                 return Reply.Fail(Codes.NoTarget);
@@ -223,7 +216,7 @@ namespace GameServer
         /// <summary>The player's last 20 battles, newest first.</summary>
         JsonData GameLogList(Request req)
         {
-            Account a = Target(req);
+            Account a = store.FindTarget(req);
             if (a == null)
             {
                 return Reply.Fail(Codes.NoTarget);
@@ -252,7 +245,7 @@ namespace GameServer
 
         JsonData BaseInfoReport(Request req)
         {
-            Account a = Target(req);
+            Account a = store.FindTarget(req);
             if (a == null)
             {
                 return Reply.Fail(Codes.NoTarget);
@@ -275,7 +268,7 @@ namespace GameServer
         /// <summary>Team counters stay 0 (no team mode); a win is a battle that raised the stars.</summary>
         JsonData AdvancedInfoReport(Request req)
         {
-            Account a = Target(req);
+            Account a = store.FindTarget(req);
             if (a == null)
             {
                 return Reply.Fail(Codes.NoTarget);
@@ -307,7 +300,7 @@ namespace GameServer
 
         JsonData FreeFightReport(Request req)
         {
-            Account a = Target(req);
+            Account a = store.FindTarget(req);
             if (a == null)
             {
                 return Reply.Fail(Codes.NoTarget);

@@ -129,47 +129,23 @@ namespace GameServer
             }
             if (Changed("SignConfig", out root))
             {
-                SignMonths = new Dictionary<int, List<SignDay>>();
-                firstSignMonth = 0;
-                foreach (XmlElement e in Rows(root))
+                SignMonths = ByMonth(root, e => new SignDay()
                 {
-                    SignDay s = new SignDay();
-                    s.Day = Int(e, "day");
-                    s.Month = Int(e, "month");
-                    s.CostType = Int(e, "cost_type");
-                    s.Awards = Pairs(e.GetAttribute("award"));
-                    if (firstSignMonth == 0)
-                    {
-                        firstSignMonth = s.Month;
-                    }
-                    if (!SignMonths.ContainsKey(s.Month))
-                    {
-                        SignMonths[s.Month] = new List<SignDay>();
-                    }
-                    SignMonths[s.Month].Add(s);
-                }
+                    Day = Int(e, "day"),
+                    Month = Int(e, "month"),
+                    CostType = Int(e, "cost_type"),
+                    Awards = Pairs(e.GetAttribute("award"))
+                }, s => s.Month, out firstSignMonth);
             }
             if (Changed("SignAccumulativeAwardCofing", out root))
             {
-                ChestMonths = new Dictionary<int, List<SignChest>>();
-                firstChestMonth = 0;
-                foreach (XmlElement e in Rows(root))
+                ChestMonths = ByMonth(root, e => new SignChest()
                 {
-                    SignChest c = new SignChest();
-                    c.Id = Int(e, "award_id");
-                    c.Month = Int(e, "month");
-                    c.SignDays = Int(e, "sign_num");
-                    c.Awards = Pairs(e.GetAttribute("award"));
-                    if (firstChestMonth == 0)
-                    {
-                        firstChestMonth = c.Month;
-                    }
-                    if (!ChestMonths.ContainsKey(c.Month))
-                    {
-                        ChestMonths[c.Month] = new List<SignChest>();
-                    }
-                    ChestMonths[c.Month].Add(c);
-                }
+                    Id = Int(e, "award_id"),
+                    Month = Int(e, "month"),
+                    SignDays = Int(e, "sign_num"),
+                    Awards = Pairs(e.GetAttribute("award"))
+                }, c => c.Month, out firstChestMonth);
             }
             if (Changed("LevelConfig", out root))
             {
@@ -189,20 +165,43 @@ namespace GameServer
         /// <summary>The month's sign-in days, falling back to the first month in the file as the client does.</summary>
         public List<SignDay> SignMonth(int month)
         {
-            if (SignMonths.ContainsKey(month))
-            {
-                return SignMonths[month];
-            }
-            return SignMonths.ContainsKey(firstSignMonth) ? SignMonths[firstSignMonth] : new List<SignDay>();
+            return MonthOrFirst(SignMonths, month, firstSignMonth);
         }
 
         public List<SignChest> ChestMonth(int month)
         {
-            if (ChestMonths.ContainsKey(month))
+            return MonthOrFirst(ChestMonths, month, firstChestMonth);
+        }
+
+        static List<T> MonthOrFirst<T>(Dictionary<int, List<T>> months, int month, int first)
+        {
+            if (months.ContainsKey(month))
             {
-                return ChestMonths[month];
+                return months[month];
             }
-            return ChestMonths.ContainsKey(firstChestMonth) ? ChestMonths[firstChestMonth] : new List<SignChest>();
+            return months.ContainsKey(first) ? months[first] : new List<T>();
+        }
+
+        /// <summary>The rows grouped by month, in file order; first is the first row's month (0 for none).</summary>
+        static Dictionary<int, List<T>> ByMonth<T>(XmlElement root, Func<XmlElement, T> read, Func<T, int> monthOf, out int first)
+        {
+            Dictionary<int, List<T>> months = new Dictionary<int, List<T>>();
+            first = 0;
+            foreach (XmlElement e in Rows(root))
+            {
+                T row = read(e);
+                int month = monthOf(row);
+                if (first == 0)
+                {
+                    first = month;
+                }
+                if (!months.ContainsKey(month))
+                {
+                    months[month] = new List<T>();
+                }
+                months[month].Add(row);
+            }
+            return months;
         }
 
         /// <summary>The tier row a star total falls in, as MathUtil.GetLevel walks it; null without a LevelConfig.</summary>

@@ -1,6 +1,5 @@
 // Part of the stand-in for the game's account/social server: the share link, phone contacts and invite rewards.
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using LitJson;
 
@@ -21,14 +20,9 @@ namespace GameServer
             this.server = server;
             store = server.Store;
             server.Route("social/get_share_sweet", GetShareSweet);
-            server.Route("social/get_pim_all_list", GetPimAllList);
-            server.Route("social/get_pim_invite_list", GetPimInviteList);
+            server.Route("social/get_pim_all_list", req => ContactList(req, PlayerRow));
+            server.Route("social/get_pim_invite_list", req => ContactList(req, InviteRow));
             server.Route("social/get_phone_invite_award", GetPhoneInviteAward);
-        }
-
-        static IEnumerable<string> Phones(Request req)
-        {
-            return req.Str("phone_list").Split(',').Select(p => p.Trim()).Where(p => p.Length > 0).Distinct();
         }
 
         JsonData GetShareSweet(Request req)
@@ -46,8 +40,8 @@ namespace GameServer
             return d;
         }
 
-        /// <summary>The contacts that are players: {phone, uid, username, sex, head, head_image}.</summary>
-        JsonData GetPimAllList(Request req)
+        /// <summary>One row per phone in phone_list (rowOf gives the row, null to leave the phone out), as list.</summary>
+        JsonData ContactList(Request req, Func<Account, string, JsonData> rowOf)
         {
             Account me = store.FindAccount(req.Str("uid"));
             if (me == null)
@@ -55,49 +49,47 @@ namespace GameServer
                 return Reply.Fail(Codes.NoUser);
             }
             JsonData list = Reply.Array();
-            foreach (string phone in Phones(req))
+            foreach (string phone in req.Str("phone_list").Split(',').Select(p => p.Trim()).Where(p => p.Length > 0).Distinct())
             {
-                Account a = store.FindByPhone(phone);
-                if (a == null)
+                JsonData row = rowOf(me, phone);
+                if (row != null)
                 {
-                    continue;
+                    list.Add(row);
                 }
-                JsonData row = new JsonData();
-                row["phone"] = phone;
-                row["uid"] = a.Uid;
-                row["username"] = a.Username;
-                row["sex"] = a.Sex;
-                row["head"] = a.Head;
-                row["head_image"] = a.HeadImage;
-                list.Add(row);
             }
             JsonData d = Reply.Ok();
             d["list"] = list;
             return d;
         }
 
-        /// <summary>status 0 registered and claimable, 1 claimed, 2 not registered yet.</summary>
-        JsonData GetPimInviteList(Request req)
+        /// <summary>The contacts that are players: {phone, uid, username, sex, head, head_image}.</summary>
+        JsonData PlayerRow(Account me, string phone)
         {
-            Account me = store.FindAccount(req.Str("uid"));
-            if (me == null)
+            Account a = store.FindByPhone(phone);
+            if (a == null)
             {
-                return Reply.Fail(Codes.NoUser);
+                return null;
             }
-            JsonData list = Reply.Array();
-            foreach (string phone in Phones(req))
-            {
-                Account a = store.FindByPhone(phone);
-                JsonData row = new JsonData();
-                row["phone"] = phone;
-                row["status"] = me.InviteClaims.ContainsKey(phone) ? 1 : (a != null && a != me ? 0 : 2);
-                row["uid"] = a != null ? a.Uid : string.Empty;
-                row["username"] = a != null ? a.Username : string.Empty;
-                list.Add(row);
-            }
-            JsonData d = Reply.Ok();
-            d["list"] = list;
-            return d;
+            JsonData row = new JsonData();
+            row["phone"] = phone;
+            row["uid"] = a.Uid;
+            row["username"] = a.Username;
+            row["sex"] = a.Sex;
+            row["head"] = a.Head;
+            row["head_image"] = a.HeadImage;
+            return row;
+        }
+
+        /// <summary>status 0 registered and claimable, 1 claimed, 2 not registered yet.</summary>
+        JsonData InviteRow(Account me, string phone)
+        {
+            Account a = store.FindByPhone(phone);
+            JsonData row = new JsonData();
+            row["phone"] = phone;
+            row["status"] = me.InviteClaims.ContainsKey(phone) ? 1 : (a != null && a != me ? 0 : 2);
+            row["uid"] = a != null ? a.Uid : string.Empty;
+            row["username"] = a != null ? a.Username : string.Empty;
+            return row;
         }
 
         /// <summary>Refusals use the client's own codes: 20054 claimed, 20055 not registered (or the name does not match), 20056 own phone.</summary>

@@ -21,11 +21,11 @@ namespace GameServer
             store = server.Store;
             server.Route("social/get_message_list", GetMessageList);
             server.Route("social/message_add", MessageAdd);
-            server.Route("social/message_del", MessageDel);
-            server.Route("social/message_like", req => MessageLike(req, true));
-            server.Route("social/message_unlike", req => MessageLike(req, false));
-            server.Route("social/message_report", MessageReport);
-            server.Route("social/message_report_status", MessageReportStatus);
+            server.Route("social/message_del", req => OnMessage(req, MessageDel));
+            server.Route("social/message_like", req => OnMessage(req, (me, m) => MessageLike(me, m, true)));
+            server.Route("social/message_unlike", req => OnMessage(req, (me, m) => MessageLike(me, m, false)));
+            server.Route("social/message_report", req => OnMessage(req, (me, m) => MessageReport(req, me, m, true)));
+            server.Route("social/message_report_status", req => OnMessage(req, (me, m) => MessageReport(req, me, m, false)));
         }
 
         JsonData Row(Account me, Message m)
@@ -52,24 +52,14 @@ namespace GameServer
             {
                 return Reply.Fail(Codes.NoUser);
             }
-            string fid = req.Str("fid");
-            Account board = store.FindAccount(fid.Length > 0 ? fid : me.Uid);
+            Account board = store.FindTarget(req);
             if (board == null)
             {
                 return Reply.Fail(Codes.NoTarget);
             }
-            int page = Math.Max(1, req.Int("page", 1));
             List<Message> all = store.Messages.Where(m => m.Board == board.Uid && !m.Deleted).OrderByDescending(m => m.Id).ToList();
-            JsonData list = Reply.Array();
-            foreach (Message m in all.Skip((page - 1) * PageSize).Take(PageSize))
-            {
-                list.Add(Row(me, m));
-            }
-            JsonData d = Reply.Ok();
+            JsonData d = Reply.Page(req, all, PageSize, m => Row(me, m));
             d["fid"] = board.Uid;
-            d["page"] = page;
-            d["total"] = all.Count;
-            d["list"] = list;
             return d;
         }
 
@@ -83,7 +73,7 @@ namespace GameServer
                 return Reply.Fail(me == null ? Codes.NoUser : Codes.NoTarget);
             }
             string content = req.Str("content");
-            if (content.Length == 0 || content.Length > 200)
+            if (content.Length == 0)
             {
                 return Reply.Fail(Codes.BadField);
             }
@@ -107,8 +97,8 @@ namespace GameServer
             return d;
         }
 
-        /// <summary>The author or the board's owner may delete.</summary>
-        JsonData MessageDel(Request req)
+        /// <summary>The caller's action on one message (message_id); NoUser or MessageUnknown before it.</summary>
+        JsonData OnMessage(Request req, Func<Account, Message, JsonData> act)
         {
             Account me = store.FindAccount(req.Str("uid"));
             if (me == null)
@@ -120,6 +110,12 @@ namespace GameServer
             {
                 return Reply.Fail(Codes.MessageUnknown);
             }
+            return act(me, m);
+        }
+
+        /// <summary>The author or the board's owner may delete.</summary>
+        JsonData MessageDel(Account me, Message m)
+        {
             if (m.Author != me.Uid && m.Board != me.Uid)
             {
                 return Reply.Fail(Codes.NotAllowed);
@@ -130,18 +126,8 @@ namespace GameServer
             return d;
         }
 
-        JsonData MessageLike(Request req, bool like)
+        JsonData MessageLike(Account me, Message m, bool like)
         {
-            Account me = store.FindAccount(req.Str("uid"));
-            if (me == null)
-            {
-                return Reply.Fail(Codes.NoUser);
-            }
-            Message m = store.FindMessage(req.Int("message_id", 0));
-            if (m == null)
-            {
-                return Reply.Fail(Codes.MessageUnknown);
-            }
             if (like)
             {
                 m.LikedBy.Add(me.Uid);
@@ -157,37 +143,12 @@ namespace GameServer
             return d;
         }
 
-        JsonData MessageReport(Request req)
+        /// <summary>report stores the caller's reason; status is 1 once the caller has reported the message, else 0.</summary>
+        JsonData MessageReport(Request req, Account me, Message m, bool report)
         {
-            Account me = store.FindAccount(req.Str("uid"));
-            if (me == null)
+            if (report)
             {
-                return Reply.Fail(Codes.NoUser);
-            }
-            Message m = store.FindMessage(req.Int("message_id", 0));
-            if (m == null)
-            {
-                return Reply.Fail(Codes.MessageUnknown);
-            }
-            m.Reports[me.Uid] = req.Str("content");
-            JsonData d = Reply.Ok();
-            d["message_id"] = m.Id;
-            d["status"] = 1;
-            return d;
-        }
-
-        /// <summary>status 1 when the caller has reported the message, else 0.</summary>
-        JsonData MessageReportStatus(Request req)
-        {
-            Account me = store.FindAccount(req.Str("uid"));
-            if (me == null)
-            {
-                return Reply.Fail(Codes.NoUser);
-            }
-            Message m = store.FindMessage(req.Int("message_id", 0));
-            if (m == null)
-            {
-                return Reply.Fail(Codes.MessageUnknown);
+                m.Reports[me.Uid] = req.Str("content");
             }
             JsonData d = Reply.Ok();
             d["message_id"] = m.Id;

@@ -1,4 +1,7 @@
 // Part of the stand-in for the game's account/social server: reply codes and JSON helpers.
+using System;
+using System.Collections.Generic;
+using System.Linq;
 using LitJson;
 
 namespace GameServer
@@ -72,6 +75,22 @@ namespace GameServer
             JsonData a = new JsonData();
             a.SetJsonType(JsonType.Array);
             return a;
+        }
+
+        /// <summary>The asked page of rows (pageSize a page) with page (as asked), total (rows in all pages) and list.</summary>
+        public static JsonData Page<T>(Request req, List<T> rows, int pageSize, Func<T, JsonData> toJson)
+        {
+            int page = Math.Max(1, req.Int("page", 1));
+            JsonData list = Array();
+            foreach (T row in rows.Skip((page - 1) * pageSize).Take(pageSize))
+            {
+                list.Add(toJson(row));
+            }
+            JsonData d = Ok();
+            d["page"] = page;
+            d["total"] = rows.Count;
+            d["list"] = list;
+            return d;
         }
 
         public static int ResultOf(JsonData d)

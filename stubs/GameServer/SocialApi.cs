@@ -66,8 +66,7 @@ namespace GameServer
         JsonData HomepageByUid(Request req)
         {
             Account me = store.FindAccount(req.Str("uid"));
-            string fid = req.Str("fid");
-            Account a = store.FindAccount(fid.Length > 0 ? fid : req.Str("uid"));
+            Account a = store.FindTarget(req);
             return a == null ? Reply.Fail(Codes.NoTarget) : Homepage(me, a);
         }
 
@@ -92,12 +91,7 @@ namespace GameServer
             {
                 return Reply.Fail(Codes.NoUser);
             }
-            string intro = req.Str("intro");
-            if (intro.Length > 200)
-            {
-                return Reply.Fail(Codes.BadField);
-            }
-            a.Intro = intro;
+            a.Intro = req.Str("intro");
             return Reply.Ok();
         }
         #endregion
@@ -106,8 +100,7 @@ namespace GameServer
         /// <summary>Who liked fid (all time or this week), one row per liker with their count, 20 a page.</summary>
         JsonData LikeList(Request req, bool week)
         {
-            string fid = req.Str("fid");
-            Account a = store.FindAccount(fid.Length > 0 ? fid : req.Str("uid"));
+            Account a = store.FindTarget(req);
             if (a == null)
             {
                 return Reply.Fail(Codes.NoTarget);
@@ -258,12 +251,7 @@ namespace GameServer
             {
                 return Reply.Fail(Codes.NotFollowing);
             }
-            string remark = req.Str("remark");
-            if (remark.Length > 32)
-            {
-                return Reply.Fail(Codes.BadField);
-            }
-            f.Remark = remark;
+            f.Remark = req.Str("remark");
             JsonData d = Reply.Ok();
             d["fid"] = f.To;
             d["remark"] = f.Remark;
@@ -297,8 +285,7 @@ namespace GameServer
 
         JsonData FollowFansEnemyNum(Request req)
         {
-            string fid = req.Str("fid");
-            Account a = store.FindAccount(fid.Length > 0 ? fid : req.Str("uid"));
+            Account a = store.FindTarget(req);
             if (a == null)
             {
                 return Reply.Fail(Codes.NoTarget);
@@ -334,22 +321,6 @@ namespace GameServer
             return status == 1 ? 0 : (status == 0 ? 2 : 1);
         }
 
-        /// <summary>The page of rows with page (as asked), total (rows in all pages) and list.</summary>
-        JsonData Paged<T>(Request req, List<T> rows, Func<T, JsonData> toJson)
-        {
-            int page = Math.Max(1, req.Int("page", 1));
-            JsonData list = Reply.Array();
-            foreach (T row in rows.Skip((page - 1) * store.PageSize).Take(store.PageSize))
-            {
-                list.Add(toJson(row));
-            }
-            JsonData d = Reply.Ok();
-            d["page"] = page;
-            d["total"] = rows.Count;
-            d["list"] = list;
-            return d;
-        }
-
         JsonData UserRow(Account me, Account a)
         {
             JsonData row = new JsonData();
@@ -377,7 +348,7 @@ namespace GameServer
                 .Select(f => store.FindAccount(f.To))
                 .Where(a => a != null && (!both || store.IsFollowing(a.Uid, me.Uid)));
             list = Sorted(list, req.Str("sort_type"), new[] { "1", "name" }, new[] { "2", "star" }, new[] { "3", "status" });
-            return Paged(req, list.ToList(), a =>
+            return Reply.Page(req, list.ToList(), store.PageSize, a =>
             {
                 JsonData row = UserRow(me, a);
                 row["status"] = store.Status(a);
@@ -398,7 +369,7 @@ namespace GameServer
                 .Select(f => store.FindAccount(f.From))
                 .Where(a => a != null);
             list = Sorted(list, req.Str("sort_type"), new[] { "1" }, new[] { "2" }, new[] { "5" });
-            return Paged(req, list.ToList(), a =>
+            return Reply.Page(req, list.ToList(), store.PageSize, a =>
             {
                 JsonData row = UserRow(me, a);
                 row["follow_num"] = store.FollowCount(a.Uid);
@@ -419,7 +390,7 @@ namespace GameServer
                 .GroupBy(e => e.Killer).ToDictionary(g => g.Key, g => g.Sum(e => e.KillNum));
             IEnumerable<Account> list = kills.OrderByDescending(kv => kv.Value).Select(kv => store.FindAccount(kv.Key));
             list = Sorted(list, req.Str("sort_type"), new[] { "1" }, new[] { "4" }, new[] { "3" });
-            return Paged(req, list.ToList(), a =>
+            return Reply.Page(req, list.ToList(), store.PageSize, a =>
             {
                 JsonData row = UserRow(me, a);
                 row["kill_num"] = kills[a.Uid];
@@ -472,7 +443,7 @@ namespace GameServer
             }
             List<Block> list = store.Blocks.Where(b => b.Owner == me.Uid && store.FindAccount(b.Target) != null)
                 .OrderByDescending(b => b.Time).ToList();
-            return Paged(req, list, b =>
+            return Reply.Page(req, list, store.PageSize, b =>
             {
                 Account a = store.FindAccount(b.Target);
                 JsonData row = new JsonData();

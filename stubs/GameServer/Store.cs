@@ -162,6 +162,13 @@ namespace GameServer
             return uid != null && Accounts.TryGetValue(uid, out a) ? a : null;
         }
 
+        /// <summary>The player a request asks about: fid when sent, else the caller (uid).</summary>
+        public Account FindTarget(Request req)
+        {
+            string fid = req.Str("fid");
+            return FindAccount(fid.Length > 0 ? fid : req.Str("uid"));
+        }
+
         public Account FindByPhone(string phone)
         {
             return string.IsNullOrEmpty(phone) ? null : Accounts.Values.FirstOrDefault(a => a.Phone == phone);
