@@ -31,33 +31,13 @@ public class UIGrid : UIWidgetContainer
     public UIWidget.Pivot pivot = UIWidget.Pivot.TopLeft;
 
     /// <summary>
-    /// Set when a reposition is due; Update does it.
+    /// Set when a reposition is due; cleared by a reposition (UIGridX clears it too).
     /// </summary>
     protected bool mReposition = false;
-
-    public bool repositionNow
-    {
-        set
-        {
-            if (value)
-            {
-                mReposition = true;
-                enabled = true;
-            }
-        }
-    }
 
     protected virtual void Start()
     {
         Reposition();
-    }
-
-    protected virtual void Update()
-    {
-        if (mReposition)
-        {
-            Reposition();
-        }
     }
 
     /// <summary>

@@ -13,31 +13,9 @@ public class UITable : UIWidgetContainer
 
     public bool hideInactive = true;
 
-    protected bool mReposition = false;
-
-    public bool repositionNow
-    {
-        set
-        {
-            if (value)
-            {
-                mReposition = true;
-                enabled = true;
-            }
-        }
-    }
-
     protected virtual void Start()
     {
         Reposition();
-    }
-
-    protected virtual void Update()
-    {
-        if (mReposition)
-        {
-            Reposition();
-        }
     }
 
     /// <summary>
@@ -47,8 +25,6 @@ public class UITable : UIWidgetContainer
     /// </summary>
     public virtual void Reposition()
     {
-        mReposition = false;
-
         Transform myTrans = transform;
         List<Transform> list = new List<Transform>();
         for (int i = 0; i < myTrans.childCount; i++)

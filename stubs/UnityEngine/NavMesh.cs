@@ -499,12 +499,7 @@ namespace UnityEngine
         // The box in world space, axis-aligned (the object's scale applies, its rotation does not).
         internal void WorldBox(out Vector3 min, out Vector3 max)
         {
-            Transform t = transform;
-            Vector3 c = t.TransformPoint(center);
-            Vector3 s = Vector3.Scale(t.LossyScale, size);
-            Vector3 half = new Vector3(Math.Abs(s.x), Math.Abs(s.y), Math.Abs(s.z)) * 0.5f;
-            min = c - half;
-            max = c + half;
+            transform.WorldBox(center, size, out min, out max);
         }
     }
 }

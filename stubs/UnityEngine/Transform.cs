@@ -69,6 +69,17 @@ namespace UnityEngine
             get { return m_parent == null ? m_localScale : Vector3.Scale(m_parent.LossyScale, m_localScale); }
         }
 
+        // A box of this object (center and size in local units) in world space, axis-aligned: the
+        // scale applies, the rotation does not.
+        internal void WorldBox(Vector3 center, Vector3 size, out Vector3 min, out Vector3 max)
+        {
+            Vector3 c = TransformPoint(center);
+            Vector3 s = Vector3.Scale(LossyScale, size);
+            Vector3 half = new Vector3(Math.Abs(s.x), Math.Abs(s.y), Math.Abs(s.z)) * 0.5f;
+            min = c - half;
+            max = c + half;
+        }
+
         public Vector3 TransformPoint(Vector3 p)
         {
             Vector3 inParent = m_localPosition + m_localRotation * Vector3.Scale(m_localScale, p);
