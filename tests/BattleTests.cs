@@ -81,7 +81,7 @@ public class BattleTests
             List<string> commands = new List<string>(StartBattle);
             commands.AddRange(new[] { "click GuidePanel/CloseBtn", "wait 1", "key Space", "wait 8.5", "show", "click continueBtn", "wait 1", "show" });
             commands.AddRange(new[] { "key Space", "wait 8.5", "show", "click switchBtn", "wait 1", "show", "click item4", "click StartGame", "wait 1", "scene" });
-            commands.AddRange(new[] { "key Space", "wait 8.5", "click homeBtn", "wait 2", "show", "scene" });
+            commands.AddRange(new[] { "wait 1.5", "key Space", "wait 9.5", "click homeBtn", "wait 2", "show", "scene" });
             string output = run.Play(commands.ToArray());
 
             string dead = GameRun.After(output, "show");
