@@ -193,7 +193,8 @@ public class ShopTests
             string output = run.Play("wait 3", "click MagicHouseBtn", "wait 0.5", "show",
                 "click itemList/item (4)", "wait 0.1", "show", "click buyBtn", "wait 0.4", "show",
                 "click MagicRoomGoodsPopPanel/Block", "click titleBar/Grid/button (2)", "show",
-                "click Popup List", "click 已拥有", "show", "click titleBar/Grid/button (1)", "show");
+                "click Popup List", "click 已拥有", "show", "click titleBar/Grid/button (1)", "show",
+                "click MagicRoomPanel/closeBtn", "wait 0.3", "click MagicHouseBtn", "wait 0.5", "show");
 
             string roles = GameRun.After(output, "show", 1);
             Assert.Contains("UI Root/MagicRoomPanel/beanBox/Label label=\"100\"", roles);
@@ -216,6 +217,10 @@ public class ShopTests
             Assert.Contains("UI Root/MagicRoomPanel/saleLb label=\"已经拥有\"", ownedBombs);
             Assert.Equal(new[] { "冰霜泡泡" }, Names(ownedBombs));
             Assert.Equal(new[] { "蓝蓝" }, Names(GameRun.After(output, "show", 6)));
+            // The reopened shop's popup starts on its first item, which resets the owned filter.
+            string reopened = GameRun.After(output, "show", 7);
+            Assert.Contains("UI Root/MagicRoomPanel/saleLb label=\"正在出售\"", reopened);
+            Assert.Equal(Names(roles), Names(reopened));
             lock (run.Server.Store.Sync)
             {
                 Assert.False(me.Equipped.ContainsKey(1));

@@ -32,21 +32,43 @@ public class UIPopupList : UIWidgetContainer
         get { return mSelectedItem; }
         set
         {
-            if (mSelectedItem == value)
+            if (mSelectedItem != value)
             {
-                return;
+                Select(value);
             }
-            mSelectedItem = value;
-            UIPopupList previous = current;
-            current = this;
-            try
-            {
-                EventDelegate.Execute(onChange);
-            }
-            finally
-            {
-                current = previous;
-            }
+        }
+    }
+
+    /// <summary>
+    /// Selects the item and runs onChange with current set, even when it is already selected.
+    /// </summary>
+    void Select(string item)
+    {
+        mSelectedItem = item;
+        UIPopupList previous = current;
+        current = this;
+        try
+        {
+            EventDelegate.Execute(onChange);
+        }
+        finally
+        {
+            current = previous;
+        }
+    }
+
+    /// <summary>
+    /// At start the list announces its selection: the set item, else its first item.
+    /// </summary>
+    protected virtual void Start()
+    {
+        if (string.IsNullOrEmpty(mSelectedItem) && items.Count > 0)
+        {
+            mSelectedItem = items[0];
+        }
+        if (!string.IsNullOrEmpty(mSelectedItem))
+        {
+            Select(mSelectedItem);
         }
     }
 
@@ -127,7 +149,7 @@ public class UIPopupList : UIWidgetContainer
         }
         string selected = items[index];
         Close();
-        value = selected;
+        Select(selected);
     }
 
     /// <summary>
