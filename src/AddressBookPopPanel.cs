@@ -103,6 +103,7 @@ using LitJson;
             invitedBtn = null;
             allList = null;
             invitedList = null;
+            dataList = null;
         }
 
         private void OnAllBtnClick(GameObject go)

@@ -219,6 +219,8 @@ public class FriendsTests
             string output = run.Play("wait 3", "click friendBtn", "wait 0.5", "click addressBtn", "wait 0.5", "show",
                 "click inviteBtn", "wait 0.5", "show",
                 "click invitedBtn", "wait 0.5", "show",
+                "click AddressBookPopPanel/frame/closeBtn", "wait 0.3", "click addressBtn", "wait 0.5",
+                "click invitedBtn", "wait 0.5", "show",
                 "click rewardBtn", "wait 0.5", "show");
 
             string contacts = GameRun.After(output, "show", 1);
@@ -237,8 +239,10 @@ public class FriendsTests
             string claimable = GameRun.After(output, "show", 3);
             Assert.Equal(new[] { "Bob" }, Labels(claimable, "invitedList/Grid/item/nameLb"));
             Assert.Equal(new[] { "领取奖励" }, Labels(claimable, "invitedList/Grid/item/rewardBtn/Label"));
+            // A second opening in the same run lists the invited contact again, and claims there.
+            Assert.Equal(new[] { "Bob" }, Labels(GameRun.After(output, "show", 4), "invitedList/Grid/item/nameLb"));
 
-            Assert.Equal(new[] { "已领取" }, Labels(GameRun.After(output, "show", 4), "invitedList/Grid/item/rewardBtn/Label"));
+            Assert.Equal(new[] { "已领取" }, Labels(GameRun.After(output, "show", 5), "invitedList/Grid/item/rewardBtn/Label"));
             Assert.True(me.InviteClaims.ContainsKey("13800000002"));
             Assert.Equal(sweet + run.Server.Store.InviteAwardSweet, me.Sweet);
         }
