@@ -78,6 +78,10 @@ public class NewLoginPanel : UIBase
         LocalDataMgr.Sex = int.Parse(data["sex"].ToString());
         LocalDataMgr.Age = int.Parse(data["age"].ToString());
         LocalDataMgr.Star = int.Parse(data["star"].ToString());
+        LocalDataMgr.PPID = int.Parse(data["ppid"].ToString());
+        LocalDataMgr.Touxiang = int.Parse(data["head"].ToString());
+        LocalDataMgr.HeadImage = int.Parse(data["head_image"].ToString());
+        LocalDataMgr.MyURL = data["myurl"].ToString();
         NetworkUpdater.Instance.Session = data["session"].ToString();
         LocalDataMgr.Phone = accountIpt.value;
         LocalDataMgr.Password = SecretInfo.ToMd5(passwordIpt.value);

@@ -108,10 +108,12 @@ public class AccountTests
     {
         using (GameRun run = new GameRun())
         {
-            Bound(run, "13800000002", "secret123", "老玩家");
+            Account a = Bound(run, "13800000002", "secret123", "老玩家");
+            a.Head = 4;
             string output = run.Play([.. Open, .. PhoneLogin("13800000002", "wrong123"), "show",
                 "type PasswordIpt secret123", "click NewLoginPanel/OKBtn", "wait 0.5", "show",
-                "click UserNamePopup", "click 切换用户", "wait 0.2", "show"]);
+                "click UserNamePopup", "click 切换用户", "wait 0.2", "show",
+                "click NewLoginPanel/closeBtn", "click UserPanel/closeBtn", "wait 0.3", "click friendBtn", "wait 0.5", "show"]);
             string refused = GameRun.After(output, "show");
             Assert.Contains("WarningPopPanel/BG/Content label=\"" + Tip(Codes.WrongPassword) + "\"", refused);
             Assert.Contains("UI Root/NewLoginPanel", refused);
@@ -119,6 +121,8 @@ public class AccountTests
             Assert.DoesNotContain("NewLoginPanel", shown);
             Assert.Contains("UserSetting/Register/userNamelbl label=\"老玩家\"", shown);
             Assert.Contains("LoginPanel/UserInfo/account label=\"老玩家\"", shown);
+            Assert.Contains("LoginPanel/UserInfo/touXiangBtn sprite=y-touxiang4", shown);
+            Assert.Contains("findFriendPage/qrcodeLb label=\"" + a.Ppid + "\"", GameRun.After(output, "show", 4));
             // A second pick of the same entry opens the login panel again.
             Assert.Contains("UI Root/NewLoginPanel", GameRun.After(output, "show", 3));
         }
