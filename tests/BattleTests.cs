@@ -409,7 +409,8 @@ public class BattleTests
 
     /// <summary>
     /// Steers the hero with the keys, a cell at a time, to the nearest prop that shows a pick-up
-    /// tip, through free cells out of the bombs' warning cells, and reads the tip.
+    /// tip, through free cells out of the bombs' warning cells (bombing a crate when walled in),
+    /// and reads the tip.
     /// </summary>
     private sealed class PropWalker
     {
@@ -439,7 +440,18 @@ public class BattleTests
                     continue;
                 }
                 Field field = new Field(seen);
-                List<Cell> path = field.HasHero && !seen.Contains("UI Root/BattlePanel/dying") ? Route(field) : null;
+                bool able = field.HasHero && !seen.Contains("UI Root/BattlePanel/dying");
+                List<Cell> path = able ? Route(field, c => field.Props.ContainsKey(c) && Tipped.Contains(field.Props[c])) : null;
+                if (able && path == null)
+                {
+                    // Walled in with no prop in reach: it goes up to a crate and bombs it open.
+                    path = Route(field, c => Around(c).Any(n => field.Blocks.TryGetValue(n, out string block) && block == "box"));
+                    if (path != null && path.Count == 1)
+                    {
+                        seen = game.Do("key Space", "wait 0.3", "scene", "show");
+                        continue;
+                    }
+                }
                 if (path == null || path.Count < 2)
                 {
                     seen = game.Do("wait 0.3", "scene", "show");
@@ -452,10 +464,10 @@ public class BattleTests
         }
 
         /// <summary>
-        /// Breadth first from the hero's cell: to the nearest tipped prop away from danger, or,
+        /// Breadth first from the hero's cell: to the nearest wanted cell away from danger, or,
         /// when the hero stands in danger, to the nearest safe cell.
         /// </summary>
-        private List<Cell> Route(Field field)
+        private static List<Cell> Route(Field field, Func<Cell, bool> wanted)
         {
             Cell start = field.HeroCell;
             bool escaping = field.Danger.Contains(start);
@@ -465,7 +477,7 @@ public class BattleTests
             while (open.Count > 0)
             {
                 Cell c = open.Dequeue();
-                bool goal = escaping ? !field.Danger.Contains(c) : field.Props.ContainsKey(c) && Tipped.Contains(field.Props[c]);
+                bool goal = escaping ? !field.Danger.Contains(c) : wanted(c);
                 if (goal)
                 {
                     List<Cell> path = new List<Cell>();
@@ -477,7 +489,7 @@ public class BattleTests
                     path.Reverse();
                     return path;
                 }
-                foreach (Cell n in new[] { new Cell(c.Col + 1, c.Row), new Cell(c.Col - 1, c.Row), new Cell(c.Col, c.Row + 1), new Cell(c.Col, c.Row - 1) })
+                foreach (Cell n in Around(c))
                 {
                     if (!from.ContainsKey(n) && field.Free(n) && (escaping || !field.Danger.Contains(n)))
                     {
@@ -487,6 +499,11 @@ public class BattleTests
                 }
             }
             return null;
+        }
+
+        private static Cell[] Around(Cell c)
+        {
+            return new[] { new Cell(c.Col + 1, c.Row), new Cell(c.Col - 1, c.Row), new Cell(c.Col, c.Row + 1), new Cell(c.Col, c.Row - 1) };
         }
 
         /// <summary>Lines up with the next cell's lane, then walks to its centre.</summary>
