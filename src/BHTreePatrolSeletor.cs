@@ -54,6 +54,13 @@ public class BHTreePatrolSeletor : BHTreeSelectorBase
                     || newPath.status != NavMeshPathStatus.PathComplete)
                 {
                     walkableRange.RemoveAt(randomIndex);
+                    for (int k = 0; k < indexList.Count; ++k)
+                    {
+                        if (indexList[k] > randomIndex)
+                        {
+                            indexList[k]--;
+                        }
+                    }
                 }
                 else
                 {
