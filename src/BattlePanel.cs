@@ -134,7 +134,8 @@ public class BattlePanel : MonoBehaviour
 
 	private void OnDestroy()
 	{
-		Instance = null;
+		if (Instance == this)
+			Instance = null;
 		RemoveEvent();
 	}
 
