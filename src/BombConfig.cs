@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Xml;
 
 /// <summary>
@@ -37,9 +38,8 @@ public class BombConfig
 			info.Res = xe.GetAttribute ("Res");
 			info.Name = xe.GetAttribute ("Name");
 			info.Instruction = xe.GetAttribute ("Instruction");
-			// float.Parse uses the current culture, so in locales that use a decimal comma "1.5"
-			// fails.
-			info.Scale = float.Parse (xe.GetAttribute ("Scale"));
+			// float.Parse uses the invariant culture, so "1.5" reads the same in every locale.
+			info.Scale = float.Parse (xe.GetAttribute ("Scale"), CultureInfo.InvariantCulture);
 
 			// A duplicate Id throws ArgumentException, and the rows parsed before it stay in the
 			// table.
