@@ -97,9 +97,9 @@ public class BuffMgr : Singleton<BuffMgr>
             buffs[i].OnEnd();
         }
         buffs.Clear();
-        // After Clear, AddBuff on this instance throws because the list is null; Update returns
+        // After Clear, the list is empty and this instance can take new buffs; Update returns
         // early.
-        buffs = null;
+        buffs = new List<Buff>();
     }
 	#endregion
 }
