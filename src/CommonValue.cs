@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 
 /// <summary>
 /// 一些公共变量
@@ -424,7 +425,7 @@ public class CommonValue
             // 0 is read again every time, as with the uint settings.
             if (m_PlayerStartSpeed == 0)
             {
-                m_PlayerStartSpeed = Convert.ToSingle(GameConfig.Get("PlayerStartSpeed").Value);
+                m_PlayerStartSpeed = Convert.ToSingle(GameConfig.Get("PlayerStartSpeed").Value, CultureInfo.InvariantCulture);
             }
             return m_PlayerStartSpeed;
         }
@@ -436,7 +437,7 @@ public class CommonValue
         {
             if (m_PlayerTopSpeed == 0)
             {
-                m_PlayerTopSpeed = Convert.ToSingle(GameConfig.Get("PlayerTopSpeed").Value);
+                m_PlayerTopSpeed = Convert.ToSingle(GameConfig.Get("PlayerTopSpeed").Value, CultureInfo.InvariantCulture);
             }
             return m_PlayerTopSpeed;
         }
@@ -448,7 +449,7 @@ public class CommonValue
         {
             if (m_ShoeAddSpeed == 0)
             {
-                m_ShoeAddSpeed = Convert.ToSingle(GameConfig.Get("ShoeAddSpeed").Value);
+                m_ShoeAddSpeed = Convert.ToSingle(GameConfig.Get("ShoeAddSpeed").Value, CultureInfo.InvariantCulture);
             }
             return m_ShoeAddSpeed;
         }
@@ -460,7 +461,7 @@ public class CommonValue
         {
             if (m_FlyPropSpeed == 0)
             {
-                m_FlyPropSpeed = Convert.ToSingle(GameConfig.Get("FlyPropSpeed").Value);
+                m_FlyPropSpeed = Convert.ToSingle(GameConfig.Get("FlyPropSpeed").Value, CultureInfo.InvariantCulture);
             }
             return m_FlyPropSpeed;
         }
@@ -497,7 +498,7 @@ public class CommonValue
         {
             if (m_TryAttackTime == 0)
             {
-                m_TryAttackTime = Convert.ToSingle(GameConfig.Get("TryAttackTime").Value);
+                m_TryAttackTime = Convert.ToSingle(GameConfig.Get("TryAttackTime").Value, CultureInfo.InvariantCulture);
             }
             return m_TryAttackTime;
         }
@@ -509,7 +510,7 @@ public class CommonValue
         {
             if (m_WalkTime == 0)
             {
-                m_WalkTime = Convert.ToSingle(GameConfig.Get("WalkTime").Value);
+                m_WalkTime = Convert.ToSingle(GameConfig.Get("WalkTime").Value, CultureInfo.InvariantCulture);
             }
             return m_WalkTime;
         }
@@ -521,7 +522,7 @@ public class CommonValue
         {
             if (m_AISpeedFactor == 0)
             {
-                m_AISpeedFactor = Convert.ToSingle(GameConfig.Get("AISpeedFactor").Value);
+                m_AISpeedFactor = Convert.ToSingle(GameConfig.Get("AISpeedFactor").Value, CultureInfo.InvariantCulture);
             }
             return m_AISpeedFactor;
         }
