@@ -160,10 +160,10 @@ public class FireBullet : Effect
                 {
                     if (curCellX == BombMgr.Instance.Bombs[i].DataModel.CellX && curCellZ == BombMgr.Instance.Bombs[i].DataModel.CellZ)
                     {
-                        // Zeroing LeftTime makes the hit bomb go off. End can run several times in
-                        // one frame here, so OnEnd may return the bullet more than once.
+                        // Zeroing LeftTime makes the hit bomb go off. End runs only once in a frame
+                        // here, so OnEnd returns the bullet a single time.
                         BombMgr.Instance.Bombs[i].DataModel.LeftTime = 0;
-                        End();
+                        if (IsRunning) End();
                     }
                 }
             }
@@ -175,7 +175,7 @@ public class FireBullet : Effect
                     {
                         if (Singleton<NpcMgr>.Instance.FixedNpcs[i].DataModel.m_CellType != MapCellData.MapCellType.Grass)
                         {
-                            End();
+                            if (IsRunning) End();
                         }
                     }
                 }
