@@ -23,7 +23,7 @@ public class GameConfig
 		// Replacing the table here does not reset the values CommonValue has already cached.
 		Dictionary = new Dictionary<string, GameConfig>();
         if (node == null){ return; }
-        XmlNodeList nodeList = node.ChildNodes;
+        XmlNodeList nodeList = node.SelectNodes("*");
         if (nodeList == null || nodeList.Count <= 0) { return; }
         foreach (XmlElement xe in nodeList)
         {
