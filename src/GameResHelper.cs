@@ -80,6 +80,11 @@ public class GameResHelper : MonoBehaviour
             WWW www = new WWW(infile);
             yield return www;
 
+            if (www.error != null)
+            {
+                OnCopyFailed(www.error);
+                yield break;
+            }
             if (www.isDone)
             {
                 File.WriteAllBytes(outfile, www.bytes);
@@ -122,6 +127,11 @@ public class GameResHelper : MonoBehaviour
             {
                 WWW www = new WWW(infile);
                 yield return www;
+                if (www.error != null)
+                {
+                    OnCopyFailed(www.error);
+                    yield break;
+                }
                 if (www.isDone)
                 {
                     File.WriteAllBytes(outfile, www.bytes);
@@ -226,7 +236,7 @@ public class GameResHelper : MonoBehaviour
             {
                 if (!Directory.Exists(dataPath))
                     Directory.CreateDirectory(dataPath);
-                File.WriteAllBytes(dataPath + CommonValue.ABListFileName, www.bytes);
+                byte[] listBytes = www.bytes;
 
                 string filesText = www.text;
                 string[] files = filesText.Split('\n');
@@ -293,6 +303,7 @@ public class GameResHelper : MonoBehaviour
                         File.WriteAllBytes(localfile, www.bytes); //相当于代码直接生成一个ab后，拷贝到文件夹目录下
                     }
                 }
+                File.WriteAllBytes(dataPath + CommonValue.ABListFileName, listBytes);
                 yield return new WaitForEndOfFrame();
 
                 message.Remove(0, message.Length);
