@@ -85,7 +85,11 @@ public class GameResMgr : Singleton<GameResMgr>
 
         for (int i = 0; i < abNameList.Count; i++)
         {
-            assetBundles.Add(LoadBundle(abNameList[i]));
+            AssetBundle bundle = LoadBundle(abNameList[i]);
+            if (bundle != null)
+            {
+                assetBundles.Add(bundle);
+            }
         }
 
         if (initedCallBack != null)
