@@ -84,11 +84,11 @@ public class HeadIconsPopPanel : Mediator
         int location = (int)render;
         if (LocalDataMgr.HeadImage == location)
         {
-            NetworkUpdater.Instance.HttpReqChangeHeadImage(OnChangeHeadIconResult, 0);
+            NetworkUpdater.Instance.HttpReqChangeHeadImage(OnChangeHeadImageResult, 0);
         }
         else
         {
-            NetworkUpdater.Instance.HttpReqChangeHeadImage(OnChangeHeadIconResult, location);
+            NetworkUpdater.Instance.HttpReqChangeHeadImage(OnChangeHeadImageResult, location);
         }
     }
 
