@@ -62,14 +62,14 @@ public class HttpLoader : MonoBehaviour
         UnityEngine.Debug.Log("loadData()-->" + url);
         WWW www = new WWW(FormatUrl(url));
         yield return www;
-        bool isUrlEmpty = string.IsNullOrEmpty(urlRequest);
+        bool isUrlEmpty = string.IsNullOrEmpty(url);
         if (string.IsNullOrEmpty(www.error))
         {
             // Callbacks run only on success with a non-null texture; the list entry is removed
             // either way, so a later request downloads again.
-            if (!isUrlEmpty && callBackList.ContainsKey(urlRequest) && www.texture != null)
+            if (!isUrlEmpty && callBackList.ContainsKey(url) && www.texture != null)
             {
-                List<LoaderCallBack> list = callBackList[urlRequest];
+                List<LoaderCallBack> list = callBackList[url];
                 for (int i = 0; i < list.Count; i++)
                 {
                     list[i](www);
@@ -82,7 +82,7 @@ public class HttpLoader : MonoBehaviour
         }
         if (!isUrlEmpty)
         {
-            callBackList.Remove(urlRequest);
+            callBackList.Remove(url);
         }
         isLoading = false;
     }
