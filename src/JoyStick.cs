@@ -20,6 +20,7 @@ public class JoyStick : MonoBehaviour
     private float CenterRange = 0.05f;
 
     private int curTouchID;
+    private bool mouseOnStick;
     private Transform Stick;
     private Transform StickBG;
     private Transform Arrow;
@@ -109,6 +110,7 @@ public class JoyStick : MonoBehaviour
         Stick.localPosition = Vector3.zero;
         // A value of -1 means no finger is tracked, and CheckCurrentTouchExists relies on it.
         curTouchID = -1;
+        mouseOnStick = false;
         Arrow.gameObject.SetActive(false);
     }
 
@@ -170,8 +172,9 @@ public class JoyStick : MonoBehaviour
                 Vector3 screenPos = UICamera.currentCamera.ScreenToWorldPoint(Input.mousePosition);
                 screenPos.z = 0f;
                 ShowStick(screenPos);
+                mouseOnStick = true;
             }
-            else if (Input.GetMouseButton(0))
+            else if (Input.GetMouseButton(0) && mouseOnStick)
             {
                 Vector3 screenPos = UICamera.currentCamera.ScreenToWorldPoint(Input.mousePosition);
                 Vector3 centerSpace = screenPos - StickBG.position;
