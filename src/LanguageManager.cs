@@ -17,7 +17,7 @@ public class LanguageManager
                 System.Type configType = config.GetType();
                 // The language name is used as a property name on the config; if that property is
                 // missing, English is used.
-                System.Reflection.PropertyInfo property = configType.GetProperty(currLanguage.ToString());
+                System.Reflection.PropertyInfo property = configType.GetProperty(GetPropertyName(currLanguage));
                 if (property == null)
                 {
                     property = configType.GetProperty(UnityEngine.SystemLanguage.English.ToString());
@@ -43,7 +43,7 @@ public class LanguageManager
             if (config != null)
             {
                 System.Type configType = config.GetType();
-                System.Reflection.PropertyInfo property = configType.GetProperty(currLanguage.ToString());
+                System.Reflection.PropertyInfo property = configType.GetProperty(GetPropertyName(currLanguage));
                 if (property == null)
                 {
                     property = configType.GetProperty(UnityEngine.SystemLanguage.English.ToString());
@@ -58,6 +58,19 @@ public class LanguageManager
                 key = string.Format(key, args);
             }
             return ProgressNewLine(key);
+        }
+
+        private static string GetPropertyName(UnityEngine.SystemLanguage language)
+        {
+            if (language == UnityEngine.SystemLanguage.ChineseTraditional)
+            {
+                return "TChinese";
+            }
+            if (language == UnityEngine.SystemLanguage.ChineseSimplified)
+            {
+                return UnityEngine.SystemLanguage.Chinese.ToString();
+            }
+            return language.ToString();
         }
 
         public static string ProgressNewLine(string text)
