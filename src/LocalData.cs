@@ -498,7 +498,7 @@ public class LocalDataMgr
             string strAcount = GetAccountStr(id, account, pass);
             string idStr = id + ',';
             string acountStr = Uri.UnescapeDataString(PlayerPrefs.GetString("PlayerAccountList", string.Empty));
-            if (!acountStr.Contains(idStr))
+            if (!(":" + acountStr).Contains(":" + idStr))
             {
                 if (acountStr.Length > 0)
                 {
@@ -511,12 +511,13 @@ public class LocalDataMgr
             }
             else
             {
-                foreach (var item in acountStr.Split(':'))
+                string[] items = acountStr.Split(':');
+                for (int i = 0; i < items.Length; i++)
                 {
-                    if (item.Contains(idStr))
+                    if (items[i].StartsWith(idStr))
                     {
-                        acountStr = acountStr.Replace(item, strAcount);
-                        PlayerPrefs.SetString("PlayerAccountList", Uri.EscapeDataString(acountStr));
+                        items[i] = strAcount;
+                        PlayerPrefs.SetString("PlayerAccountList", Uri.EscapeDataString(string.Join(":", items)));
                         break;
                     }
                 }
@@ -1012,13 +1013,17 @@ public class LocalDataMgr
         BombID = 0;
         RoleFxID = 0;
         BombFxID = 0;
-        PlayerName = string.Empty;
+        playerName = string.Empty;
+        PlayerPrefs.SetString("PlayerName", playerName);
         GameServerIP = string.Empty;
         GameServerPort = 0;
         Star = 1;
-        UID = string.Empty;
+        uid = string.Empty;
+        PlayerPrefs.SetString("UID", uid);
         PPID = 0;
-        UserName = string.Empty;
+        username = string.Empty;
+        Singleton<EventManager>.Instance.FireEvent(EventName.UserNameChange);
+        PlayerPrefs.SetString("UserName", username);
         Sex = 0;
         Age = 0;
         Password = string.Empty;
@@ -1031,7 +1036,8 @@ public class LocalDataMgr
         HistoryMaxKill = 0;
         HistoryContinuousKill = 0;
         HistoryMaxPoint = 0;
-        SelectedServerName = string.Empty;
+        selectedServerName = string.Empty;
+        PlayerPrefs.SetString("SelectedServerName", selectedServerName);
         GuidePanelCount = 0;
         Sweet = 0;
         Bean = 0;
