@@ -243,6 +243,10 @@ public class MainEntry : MonoBehaviour
         {
             Singleton<UIManager>.Instance.CloseUI(GamePanelResName.LoadingPanel);
             Singleton<GameStageMachine>.Instance.ChangeStage(GameStageMachine.StageType.Login);
+            if (timeID != 0)
+            {
+                TimerHeap.DelTimer(timeID);
+            }
             timeID = TimerHeap.AddTimer(300, 0, TryGetFakeServerList);
         }
         else
