@@ -332,10 +332,10 @@ public class MathUtil
     /// <returns></returns>
     public static int GetTimeStamp()
     {
-        TimeSpan ts = (DateTime.Now - date1970);
-        // DateTime.Now is local time. The fixed 8-hour offset gives UTC seconds only when the
-        // device runs in UTC+8.
-        return (int)ts.TotalSeconds - 3600 * 8;
+        TimeSpan ts = (DateTime.UtcNow - date1970);
+        // DateTime.UtcNow is UTC time, so the result is UTC seconds whatever the
+        // device's time zone.
+        return (int)ts.TotalSeconds;
     }
 
     /// <summary>

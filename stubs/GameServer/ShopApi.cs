@@ -6,7 +6,7 @@ namespace GameServer
 {
     /// <summary>
     /// Prices, star conditions and goods types come from GoodsConfig.xml. Owned goods are answered
-    /// with end_time in the client's own timestamp (MathUtil.GetTimeStamp), 0 for permanent goods.
+    /// with end_time in Unix seconds (as MathUtil.GetTimeStamp), 0 for permanent goods.
     /// </summary>
     public class ShopApi
     {
@@ -83,7 +83,7 @@ namespace GameServer
             {
                 return Reply.Fail(Codes.GoodsUnknown);
             }
-            int stamp = Store.ClientStamp(store.Now);
+            int stamp = Store.UnixTime(store.Now);
             if (g.StartTime > 0 && g.EndTime > 0 && (stamp < g.StartTime || stamp > g.EndTime))
             {
                 return Reply.Fail(Codes.GoodsNotOnSale);

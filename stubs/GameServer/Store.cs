@@ -222,7 +222,7 @@ namespace GameServer
         public bool Owns(Account a, int goodsId)
         {
             int end;
-            return a.Goods.TryGetValue(goodsId, out end) && (end == 0 || end > ClientStamp(Now));
+            return a.Goods.TryGetValue(goodsId, out end) && (end == 0 || end > UnixTime(Now));
         }
 
         /// <summary>The goods id equipped for a goods type, 0 when none (or it expired).</summary>
@@ -356,12 +356,6 @@ namespace GameServer
         public static int UnixTime(DateTime t)
         {
             return (int)(t.ToUniversalTime() - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds;
-        }
-
-        /// <summary>The client's MathUtil.GetTimeStamp for a time (local clock seconds minus 8 hours).</summary>
-        public static int ClientStamp(DateTime t)
-        {
-            return (int)(t - new DateTime(1970, 1, 1)).TotalSeconds - 3600 * 8;
         }
 
         public static DateTime WeekStart(DateTime t)
