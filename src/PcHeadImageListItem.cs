@@ -81,7 +81,7 @@ public class PcHeadImageListItem : UIBaseItem
             headIconBox.SetHeadId(uid, head, headImage);
 
             // 图片审核状态，0:未审核 1:未通过 2: 已过审
-            int status = int.Parse(json["head"].ToString());
+            int status = int.Parse(json["status"].ToString());
             easyToggle.selectedIndex = status;
 		}
 	}
