@@ -411,8 +411,8 @@ public class PcHomePage : UIBaseItem
 
     private void OnFollowBtnClick(GameObject go)
     {
-        // Relation 0 sends a follow request; any other value sends an unfollow.
-        if (userVo.relation == 0)
+        // A relation below 2 sends a follow request; 2 or more sends an unfollow.
+        if (userVo.relation < 2)
         {
             NetworkUpdater.Instance.HttpReqGetFollowAdd(OnHttpFollowStateChanged, userInfo.uid);
         }
