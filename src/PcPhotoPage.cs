@@ -267,7 +267,7 @@ public class PcPhotoPage : UIBaseItem
             deleteBtn.isEnabled = true;
             moreBtn.isEnabled = true;
             currPageLb.text = vo.index.ToString();
-            totalPageLb.text = "/" + dataList.Count.ToString();
+            totalPageLb.text = "/" + (dataList[dataList.Count - 1] == null ? dataList.Count - 1 : dataList.Count).ToString();
             // Each photo gets its own loader. OnImageLoaded drops any image whose url no longer
             // matches the photo now selected.
             loader = HttpLoader.New(false);
@@ -390,6 +390,10 @@ public class PcPhotoPage : UIBaseItem
                     dataList.RemoveAt(i);
                     break;
                 }
+            }
+            if (maxPhoto > dataList.Count && !dataList.Contains(null))
+            {
+                dataList.Add(null);
             }
             imageList.SetDataList(dataList);
             // The view moves to the first photo only when the removed one was the photo being
