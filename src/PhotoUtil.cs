@@ -78,12 +78,16 @@ public class PhotoUtil {
 	}
 
 	private static void SavePhoto(string fileName, byte[] bytes) {
+		#if UNITY_IPHONE && !UNITY_EDITOR
+		_SavePhoto(Path.Combine(Application.persistentDataPath, fileName));
+		#else
 		string path = "/mnt/sdcard/DCIM/PaoPaoPhoto";
 		if (!Directory.Exists(path)) {
 			Directory.CreateDirectory(path);
 		}
 		path = path + "/" + fileName;
 		File.WriteAllBytes(path, bytes);
+		#endif
 	}
 
 	#if UNITY_IPHONE && !UNITY_EDITOR
