@@ -955,7 +955,7 @@ public class Player : Fighter
                         {
                             nameLblGo.SetActive(true);
                         }
-                        if (!BattlePanel.Instance.crownTF.gameObject.activeSelf)
+                        if (Singleton<PlayerMgr>.Instance.OtherPlayers[0].ID == this.ID && !BattlePanel.Instance.crownTF.gameObject.activeSelf)
                             BattlePanel.Instance.crownTF.gameObject.SetActive(true);
                     }
                 }
