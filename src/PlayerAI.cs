@@ -374,8 +374,9 @@ public class PlayerAI : MonoBehaviour
         }
         else
         {
-            // When no cell is reachable the chain ends here and no further command is generated.
-            yield break;
+            // When no cell is reachable it waits a moment and then chooses the next command.
+            yield return wait1s;
+            GenerateCmd();
         }
     }
 
