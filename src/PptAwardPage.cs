@@ -129,6 +129,9 @@ public class PptAwardPage : UIBaseItem
 		int result = int.Parse (json ["result"].ToString ());
 		if (result == 1) {
 			LocalDataMgr.MyURL = json["url"].ToString();
+			if (this.myurlLb == null) {
+				return;
+			}
 			this.myurlLb.text = LocalDataMgr.MyURL;
 			this.todayLb.text = json["sweet_num_day"].ToString();
 			this.totalLb.text = json["sweet_num_all"].ToString();
