@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Xml;
 
 /// <summary>
@@ -38,9 +39,9 @@ public class PropConfig
 					config.Icon = element.GetAttribute("Icon") ;
 					config.Res = element.GetAttribute("Res") ;
 					config.PickUpRes = element.GetAttribute("PickUpRes") ;
-					// float.Parse uses the current culture, so a comma decimal locale can misread
-					// or reject values such as "1.5".
-					config.AliveTime = float.Parse(element.GetAttribute("AliveTime")) ;
+					// Parsed with the invariant culture so values such as "1.5" read the same
+					// in every locale.
+					config.AliveTime = float.Parse(element.GetAttribute("AliveTime"), CultureInfo.InvariantCulture) ;
 					config.Effect = element.GetAttribute("Effect");
                     config.EffectType = int.Parse(element.GetAttribute("EffectType"));
                     
