@@ -363,11 +363,11 @@ public class SceneMgr : Singleton<SceneMgr>
 		for (int i = 0; i < Props.Count; ) {
 			RemoveProp (Props [i]);
 		}
+		BuffMgr.Instance.Clear ();
 		PlayerMgr.Instance.Clear ();
 		NpcMgr.Instance.Clear ();
 		SceneUtils.Instance.ClearSceneData ();
 		BombMgr.Instance.Clear ();
-		BuffMgr.Instance.Update ();
 		GameResPool.Instance.ClearAllRes ();
 		FxManager.Instance.Clear ();
 		SkillMgr.Instance.Clear ();
