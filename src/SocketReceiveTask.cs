@@ -72,7 +72,12 @@ public class SocketReceiveTask
             // are in.
             while (pos != headLen)
             {
-                pos += sock.Receive(headBuffer, pos, headLen - pos, SocketFlags.None);
+                int n = sock.Receive(headBuffer, pos, headLen - pos, SocketFlags.None);
+                if (n == 0)
+                {
+                    throw new Exception("Connection closed by remote host");
+                }
+                pos += n;
             }
             // The length covers protocol, version byte and payload, not the 4 header bytes.
             uint bodyLen = MsgPacketUtil.readUint(headBuffer);
@@ -120,7 +125,12 @@ public class SocketReceiveTask
                             {
                                 break;
                             }
-                            pos += sock.Receive(buffer, pos, buflen - pos, SocketFlags.None);
+                            int n = sock.Receive(buffer, pos, buflen - pos, SocketFlags.None);
+                            if (n == 0)
+                            {
+                                throw new Exception("Connection closed by remote host");
+                            }
+                            pos += n;
                         }
                         List<byte> list;
                         list = new List<byte>();
