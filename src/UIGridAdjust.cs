@@ -40,6 +40,10 @@ public class UIGridAdjust : MonoBehaviour {
 	/// 是否允许Enable时调整
 	/// </summary>
 	public bool isEnableRun;
+
+	private bool hasBaseCell;
+	private float baseCellWidth;
+	private float baseCellHeight;
 	
 	void Start () {
 		if (isStartRun) {
@@ -60,10 +64,15 @@ public class UIGridAdjust : MonoBehaviour {
 		Debug.Log("UIGridAdjust grid.cellWidth:" + grid.cellWidth + ",grid.cellHeight:" + grid.cellHeight);
 		Debug.Log("UIGridAdjust parent.localSize:" + parent.localSize);
 		Vector2 factor = new Vector2((float)parent.localSize.x / parentSize.x, (float)parent.localSize.y / parentSize.y);
-		// This multiplies the current cell size rather than a stored base size. Each extra run, on
-		// Start, OnEnable or ManualAdjust, compounds the scale.
-		grid.cellWidth = grid.cellWidth * factor.x;
-		grid.cellHeight = grid.cellHeight * factor.y;
+		// This multiplies the cell size stored on the first run, so repeated runs on
+		// Start, OnEnable or ManualAdjust do not compound the scale.
+		if (!hasBaseCell) {
+			baseCellWidth = grid.cellWidth;
+			baseCellHeight = grid.cellHeight;
+			hasBaseCell = true;
+		}
+		grid.cellWidth = baseCellWidth * factor.x;
+		grid.cellHeight = baseCellHeight * factor.y;
 		grid.Reposition();
 		Debug.Log("UIGridAdjust grid.cellWidth:" + grid.cellWidth + ",grid.cellHeight:" + grid.cellHeight);
 		if (isAdjustChild) {
