@@ -31,6 +31,11 @@ public class UIInputAutoSubmit : UIBaseItem{
 
     protected override void OnDispose()
     {
+        if (timerId > 0)
+        {
+            TimerHeap.DelTimer(timerId);
+            timerId = 0;
+        }
         undoList.Clear();
         base.OnDispose();
         inputText = null;
