@@ -25,6 +25,9 @@ public class UIWidgetAdjust : MonoBehaviour {
 	/// </summary>
 	public bool isEnableRun;
 	
+	private Vector3 baseScale;
+	private bool hasBaseScale;
+	
 	void Start () {
 		if (isStartRun) {
 			StartCoroutine(DoAdjust());
@@ -51,9 +54,12 @@ public class UIWidgetAdjust : MonoBehaviour {
 		Debug.Log("UIPanelAdjust width:" + width + ",height:" + height);
 		Vector2 factor = new Vector2((float)width / 1334, (float)height / 750);
 		Debug.Log("UIPanelAdjust factor:" + factor);
-		Vector3 scale = transform.localScale;
-		// The current scale is multiplied each time, so repeated runs compound, just as in
-		// UIGridAdjust.
+		if (!hasBaseScale) {
+			baseScale = transform.localScale;
+			hasBaseScale = true;
+		}
+		Vector3 scale = baseScale;
+		// The original scale is multiplied each time, so repeated runs give the same result.
 		transform.localScale = new Vector3(scale.x * factor.x, forceAdjustX ? scale.y * factor.x : scale.y * factor.y, scale.z);
 	}
 	
