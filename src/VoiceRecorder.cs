@@ -81,8 +81,10 @@ public class VoiceRecorder : MonoBehaviour
         // Muted so live input is not played back through the speaker while recording.
         audio.mute = true;
         audio.clip = Microphone.Start(null, false, recordTime, sFrequency);
+        if (audio.clip == null || !Microphone.IsRecording(null)) return false;
         // Blocks the calling thread until the microphone reports its first sample.
-        while (!(Microphone.GetPosition(null) > 0)) { } // 确保录音已开始
+        while (Microphone.IsRecording(null) && !(Microphone.GetPosition(null) > 0)) { } // 确保录音已开始
+        if (!(Microphone.GetPosition(null) > 0)) return false;
         audio.Play(); // 暂放该部分在StartRecord方法中，目的是为了确保没有检查到录音开始，就结束录音，可以直接去除，监听其AudioSource已无语音流输入即可
         this.enabled = true;
         return true;
@@ -106,6 +108,7 @@ public class VoiceRecorder : MonoBehaviour
     {
         if (IsRecording()) return;
         byte[] clipData = GetClipData();
+        if (clipData == null) return;
 
         string log = "total length:" + clipData.Length + " time:" + audio.time;
         Log(log);
