@@ -27,10 +27,8 @@ public class BombConfig
 		// A new parse throws away the previous table. Until the first call, Get() returns null.
 		Dictionary = new Dictionary<int, BombConfig>();
         if (node == null){ return; }
-        XmlNodeList nodeList = node.ChildNodes;
+        XmlNodeList nodeList = node.SelectNodes("*");
         if (nodeList == null || nodeList.Count <= 0) { return; }
-        // Every child must be an XmlElement. A comment or text node causes an
-        // InvalidCastException.
         foreach (XmlElement xe in nodeList)
         {
 			BombConfig info = new BombConfig ();

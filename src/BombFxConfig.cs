@@ -33,10 +33,9 @@ public class BombFxConfig
 		// A new parse replaces the previous table. Until the first call, Get() returns null.
 		Dictionary = new Dictionary<int, BombFxConfig>();
         if (node == null){ return; }
-        XmlNodeList nodeList = node.ChildNodes;
+        XmlNodeList nodeList = node.SelectNodes("*");
         if (nodeList == null || nodeList.Count <= 0) { return; }
-        // Every child must be an element, or the cast throws. A missing attribute reads as an
-        // empty string.
+        // A missing attribute reads as an empty string.
         foreach (XmlElement xe in nodeList)
         {
 			BombFxConfig info = new BombFxConfig ();

@@ -31,7 +31,7 @@ public class BuffConfig
 		// A new parse replaces the previous table. Until the first call, Get() returns null.
 		Dictionary = new Dictionary<int, BuffConfig>();
         if (node == null){ return; }
-        XmlNodeList nodeList = node.ChildNodes;
+        XmlNodeList nodeList = node.SelectNodes("*");
         if (nodeList == null || nodeList.Count <= 0) { return; }
         foreach (XmlElement xe in nodeList)
         {

@@ -61,7 +61,7 @@ public class GoodsConfig
             // (5,2); text outside braces is ignored.
             Regex regex = new Regex(@"{(\d+),(\d+)}", RegexOptions.IgnoreCase);
 
-            XmlNodeList nodeList = node.ChildNodes;
+            XmlNodeList nodeList = node.SelectNodes("*");
             if (nodeList != null && nodeList.Count > 0)
             {
                 foreach (XmlElement element in nodeList)

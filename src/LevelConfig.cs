@@ -26,7 +26,7 @@ public class LevelConfig
 
         if (node != null)
         {
-            XmlNodeList nodeList = node.ChildNodes;
+            XmlNodeList nodeList = node.SelectNodes("*");
             if (nodeList != null && nodeList.Count > 0)
             {
                 foreach (XmlElement element in nodeList)

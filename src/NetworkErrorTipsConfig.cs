@@ -18,7 +18,7 @@ public class NetworkErrorTipsConfig
 
         if (node != null)
         {
-            XmlNodeList nodeList = node.ChildNodes;
+            XmlNodeList nodeList = node.SelectNodes("*");
             if (nodeList != null && nodeList.Count > 0)
             {
                 foreach (XmlElement element in nodeList)

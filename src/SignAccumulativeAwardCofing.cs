@@ -39,7 +39,7 @@ public class SignAccumulativeAwardCofing
         {
             // Parses "{type,number}" pairs, e.g. "{1,100}" gives one award of type 1, number 100.
             Regex regex = new Regex(@"{(\d+),(\d+)}", RegexOptions.IgnoreCase);
-            XmlNodeList nodeList = node.ChildNodes;
+            XmlNodeList nodeList = node.SelectNodes("*");
             if (nodeList != null && nodeList.Count > 0)
             {
                 foreach (XmlElement element in nodeList)

@@ -75,7 +75,7 @@ public class SignConfig
         if (node != null)
         {
             Regex regex = new Regex(@"{(\d+),(\d+)}", RegexOptions.IgnoreCase);
-            XmlNodeList nodeList = node.ChildNodes;
+            XmlNodeList nodeList = node.SelectNodes("*");
             if (nodeList != null && nodeList.Count > 0)
             {
                 foreach (XmlElement element in nodeList)

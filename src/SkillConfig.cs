@@ -32,7 +32,7 @@ public class SkillConfig
 
         if (node != null)
         {
-            XmlNodeList nodeList = node.ChildNodes;
+            XmlNodeList nodeList = node.SelectNodes("*");
             if (nodeList != null && nodeList.Count > 0)
             {
                 foreach (XmlElement element in nodeList)
@@ -52,9 +52,7 @@ public class SkillConfig
                     config.EndMove = int.Parse(element.GetAttribute("EndMove")) ;
                     config.ActMinTime = float.Parse(element.GetAttribute("ActMinTime")) ;
 
-                    // Casting each child to XmlElement throws on comment or text nodes inside a
-                    // skill element.
-                    foreach (XmlElement effectElement in element.ChildNodes)
+                    foreach (XmlElement effectElement in element.SelectNodes("*"))
                     {
                         EffectConfig effectConfig = new EffectConfig();
                         effectConfig.EffectName = effectElement.GetAttribute("EffectName");
