@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Xml;
 
 /// <summary>
@@ -44,7 +45,7 @@ public class BuffConfig
 			// Every numeric attribute is required. A missing one reads as an empty string, and
 			// int.Parse or float.Parse then throws.
 			info.ClientStatus = int.Parse (xe.GetAttribute ("ClientStatus"));
-			info.BuffTime = float.Parse (xe.GetAttribute ("BuffTime"));
+			info.BuffTime = float.Parse (xe.GetAttribute ("BuffTime"), CultureInfo.InvariantCulture);
 			info.BuffAction = int.Parse (xe.GetAttribute ("BuffAction"));
 			info.BuffType = int.Parse (xe.GetAttribute ("BuffType"));
 			info.Good = int.Parse (xe.GetAttribute ("Good"));

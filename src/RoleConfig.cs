@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Xml;
 /// <summary>
 /// Character stats keyed by Id.
@@ -41,11 +42,10 @@ public class RoleConfig
 					config.DefaultBombRange = int.Parse(element.GetAttribute("DefaultBombRange")) ;
 					config.MaxBombRange = int.Parse(element.GetAttribute("MaxBombRange")) ;
 					// The table stores speed in hundredths, e.g. 350 becomes 3.5f.
-					config.DefaultMoveSpeed = float.Parse(element.GetAttribute("DefaultMoveSpeed")) / 100f;
+					config.DefaultMoveSpeed = float.Parse(element.GetAttribute("DefaultMoveSpeed"), CultureInfo.InvariantCulture) / 100f;
 					config.Char = element.GetAttribute("Char") ;
 					config.Icon = element.GetAttribute("Icon");
-					// float.Parse is culture dependent, as with the speed above.
-					config.Scale = float.Parse(element.GetAttribute("Scale"));
+					config.Scale = float.Parse(element.GetAttribute("Scale"), CultureInfo.InvariantCulture);
                     config.Skill = int.Parse(element.GetAttribute("Skill"));
 
 					// A duplicate Id throws and stops the parse.

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Xml;
 
 /// <summary>
@@ -43,14 +44,12 @@ public class SkillConfig
                     config.SkillIcon = element.GetAttribute("SkillIcon") ;
                     config.Descrption = element.GetAttribute("Descrption") ;
                     config.SkillCDTime = int.Parse(element.GetAttribute("SkillCDTime")) ;
-                    // float.Parse is culture dependent; decimal separators in the table must match
-                    // the running locale.
-                    config.SkillActTime = float.Parse(element.GetAttribute("SkillActTime")) ;
+                    config.SkillActTime = float.Parse(element.GetAttribute("SkillActTime"), CultureInfo.InvariantCulture) ;
                     config.SkillPreview = element.GetAttribute("SkillPreview") ;
-                    config.SkillEffectPreTime = float.Parse(element.GetAttribute("SkillEffectPreTime")) ;
+                    config.SkillEffectPreTime = float.Parse(element.GetAttribute("SkillEffectPreTime"), CultureInfo.InvariantCulture) ;
                     config.SkillCastCount = int.Parse(element.GetAttribute("SkillCastCount")) ;
                     config.EndMove = int.Parse(element.GetAttribute("EndMove")) ;
-                    config.ActMinTime = float.Parse(element.GetAttribute("ActMinTime")) ;
+                    config.ActMinTime = float.Parse(element.GetAttribute("ActMinTime"), CultureInfo.InvariantCulture) ;
 
                     foreach (XmlElement effectElement in element.SelectNodes("*"))
                     {
