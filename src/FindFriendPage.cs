@@ -259,6 +259,9 @@ public class FindFriendPage : UIBaseItem
 		int result = int.Parse (json ["result"].ToString ());
 		if (result == 1) {
 			LocalDataMgr.MyURL = json["url"].ToString();
+			if (this.qrcodeImage == null) {
+				return;
+			}
 			this.LoadQrCodeImage();
 		}
 	}
