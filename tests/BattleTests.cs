@@ -10,8 +10,8 @@ using System.Threading;
 using Xunit;
 
 /// <summary>
-/// The free battle against the AI players (notes/jobs.md §A2, jobs 20 to 24), driven from the
-/// lobby with the start program's commands. The map, the spawn and the AI are random, so the
+/// The free battle against the AI players, driven from the lobby with the start program's
+/// commands. The map, the spawn and the AI are random, so the
 /// playing test reads the scene and steers the hero from what it sees.
 /// </summary>
 public class BattleTests
@@ -150,7 +150,7 @@ public class BattleTests
 
     /// <summary>
     /// The only way to the end is the battle clock (GameConfig BattleTime, 180 s), so this one
-    /// test waits for it and then also saves and shares the end screen (job 24).
+    /// test waits for it and then also saves and shares the end screen.
     /// </summary>
     [Fact]
     public void FinishReportsTheBattleShowsRankAndStarsThenSavesSharesAndPlaysAgain()

@@ -1,4 +1,4 @@
-// Stand-in for Unity's prefab and scene files: reads the view-file format of the contract and builds the objects.
+// Stand-in for Unity's prefab and scene files: reads the view files (Resources/**/*.view) and builds the objects.
 using System;
 using System.Collections;
 using System.Collections.Generic;
