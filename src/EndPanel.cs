@@ -62,12 +62,12 @@ public class EndPanel : UIBase
 
 
 
-        int rand = Singleton<PlayerMgr>.Instance.CurHero.DataModel.CurrentRank;
+        int rank = Singleton<PlayerMgr>.Instance.CurHero.DataModel.CurrentRank;
         // The rank is shown as digit sprites. For 37, n10 = 3 and n1 = 7. The tens digit is capped
         // at sprite 9, so 120 shows tens 9 and ones 0.
-        int n10 = rand / 10;
+        int n10 = rank / 10;
         string name10 = CommonValue.numSpNameF[n10 > 9 ? 9 : n10];
-        int n1 = rand % 10;
+        int n1 = rank % 10;
         string name1 = CommonValue.numSpNameF[n1];
         // Single-digit ranks hide the two-digit pair and use the separate killCount1_ sprite
         // instead.

@@ -224,18 +224,18 @@ public class Player : Fighter
                 }
             }
 
-            bool bo = false;
+            bool inGrass = false;
             for (int i = 0; i < Singleton<SceneInterface>.Instance.GrassMapCellList.Count; ++i)
             {
                 if (Singleton<SceneInterface>.Instance.GrassMapCellList[i].m_cellX == cx && Singleton<SceneInterface>.Instance.GrassMapCellList[i].m_cellZ == cz)
                 {
-                    bo = true;
+                    inGrass = true;
                     break;
                 }
             }
 
             // Grass stealth is re-evaluated every frame from the current cell.
-            SetStealth(bo, false);
+            SetStealth(inGrass, false);
 
             //each bomb creation is updated for re-roller the bomb layer.
             if (this.lastBomb != null && this.lastBomb.m_blIsAlive && this.lastBomb.modelContainerTF != null)
