@@ -971,10 +971,10 @@ public class LocalDataMgr
     /// </summary>
     public static void Clear()
     {
-        PlayerPrefs.SetInt("carrerId", (int)0);
-        PlayerPrefs.SetInt("BombID", (int)0);
-        PlayerPrefs.SetInt("RoleFxID", (int)0);
-        PlayerPrefs.SetInt("BombFxID", (int)0);
+        PlayerPrefs.SetInt("carrerId", 0);
+        PlayerPrefs.SetInt("BombID", 0);
+        PlayerPrefs.SetInt("RoleFxID", 0);
+        PlayerPrefs.SetInt("BombFxID", 0);
         PlayerPrefs.SetString("PlayerName", string.Empty);
         PlayerPrefs.SetString("GameServerIP", string.Empty);
         PlayerPrefs.SetInt("GameServerPort", 0);

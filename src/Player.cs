@@ -618,7 +618,7 @@ public class Player : Fighter
         dyingFxNode2 = Singleton<FxManager>.Instance.Add(this.modelContainerTF, "fx_beipaopaokunzhu_02", FxType.SingleWithoutFactor, 3);
         // Unless ClearDying cancels it first, this timer kills the trapped player after
         // CommonValue.DyingTime.
-        dyingDelayTimeID = TimerHeap.AddTimer((uint)CommonValue.DyingTime, 0, SetDead);
+        dyingDelayTimeID = TimerHeap.AddTimer(CommonValue.DyingTime, 0, SetDead);
 
         // The player keeps the larger half of their battle points and loses the rest. For 7
         // points, 7 - CeilToInt(3.5) = 7 - 4 = 3 are lost and 4 are kept. For 0 points nothing is
@@ -801,11 +801,11 @@ public class Player : Fighter
         {
             // The hero waits for the dead panel. Other players respawn by themselves after
             // RelifeTime.
-            this.delayTimeID = TimerHeap.AddTimer((uint)CommonValue.ShowDeadPanelTime, 0, ShowDeadPanel);
+            this.delayTimeID = TimerHeap.AddTimer(CommonValue.ShowDeadPanelTime, 0, ShowDeadPanel);
         }
         else
         {
-            this.delayTimeID = TimerHeap.AddTimer((uint)CommonValue.RelifeTime, 0, DoRelife);
+            this.delayTimeID = TimerHeap.AddTimer(CommonValue.RelifeTime, 0, DoRelife);
         }
     }
 

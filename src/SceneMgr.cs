@@ -120,7 +120,7 @@ public class SceneMgr : Singleton<SceneMgr>
 			standRange.Remove (cell);
 
 			// Takes the larger of the lost points and the kill minimum.
-			int pointNum = dataModel.LostBattlePoint > (int)CommonValue.KillPlayerMinPoint? (int)dataModel.LostBattlePoint:(int)CommonValue.KillPlayerMinPoint;
+			int pointNum = dataModel.LostBattlePoint > (int)CommonValue.KillPlayerMinPoint? dataModel.LostBattlePoint:(int)CommonValue.KillPlayerMinPoint;
 
 			Dictionary<int, PropConfig> propDic = PropConfig.Get ();
 			PropConfig cfg = null;

@@ -63,7 +63,7 @@ public class UIGridAdjust : MonoBehaviour {
 		Debug.Log("UIGridAdjust parentSize:" + parentSize);
 		Debug.Log("UIGridAdjust grid.cellWidth:" + grid.cellWidth + ",grid.cellHeight:" + grid.cellHeight);
 		Debug.Log("UIGridAdjust parent.localSize:" + parent.localSize);
-		Vector2 factor = new Vector2((float)parent.localSize.x / parentSize.x, (float)parent.localSize.y / parentSize.y);
+		Vector2 factor = new Vector2(parent.localSize.x / parentSize.x, parent.localSize.y / parentSize.y);
 		// This multiplies the cell size stored on the first run, so repeated runs on
 		// Start, OnEnable or ManualAdjust do not compound the scale.
 		if (!hasBaseCell) {
