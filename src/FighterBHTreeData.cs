@@ -260,8 +260,8 @@ public class FighterBHTreeData : System.IDisposable
             for (int i = 0; i < Singleton<SceneMgr>.Instance.Props.Count; i++)
             {
                 // Props with effect types 101 and 102 are never chosen as pickup targets.
-                if (Singleton<SceneMgr>.Instance.Props[i].DataModel.PropCfg.EffectType != 102 &&
-                    Singleton<SceneMgr>.Instance.Props[i].DataModel.PropCfg.EffectType != 101 &&
+                if (Singleton<SceneMgr>.Instance.Props[i].DataModel.PropCfg.EffectType != (int)PropType.GhostTrap &&
+                    Singleton<SceneMgr>.Instance.Props[i].DataModel.PropCfg.EffectType != (int)PropType.SpecialBomb &&
                     CheckGetPropRange(Singleton<SceneMgr>.Instance.Props[i].DataModel.CellX, Singleton<SceneMgr>.Instance.Props[i].DataModel.CellZ))
                 {
                     GetPropTargets.Add(Singleton<SceneMgr>.Instance.Props[i]);

@@ -133,7 +133,7 @@ public class Hero : Player
 		DataModel.CellX = cellX;
 		DataModel.CellZ = cellZ;
 		Singleton<FxManager>.Instance.Add(position, "fx_fuhuo", FxType.SingleWithoutFactor, 1);
-		Singleton<BuffMgr>.Instance.AddBuff(ID, 2013, 0, 0, 0f);
+		Singleton<BuffMgr>.Instance.AddBuff(ID, (int)BuffEnum.Invincible, 0, 0, 0f);
 		PlayAction("idle");
 	}
 }

@@ -491,8 +491,8 @@ public class PcHomePage : UIBaseItem
 
     private void OnDialogClick(int flag)
     {
-        // Only flag 1 from the confirm dialog adds the player to the blacklist.
-        if (flag == 1)
+        // Only YES from the confirm dialog adds the player to the blacklist.
+        if (flag == DialogViewData.YES)
         {
             NetworkUpdater.Instance.HttpReqGetBlackListAdd(OnBlackAddResult, currUid);
         }

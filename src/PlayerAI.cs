@@ -311,8 +311,8 @@ public class PlayerAI : MonoBehaviour
         {
             if (Mathf.Abs(ownerPlayer.DataModel.CellX - SceneMgr.Instance.Props[i].DataModel.CellX) <= CommonValue.TryGetPropRange &&
                   Mathf.Abs(ownerPlayer.DataModel.CellZ - SceneMgr.Instance.Props[i].DataModel.CellZ) <= CommonValue.TryGetPropRange &&
-                  SceneMgr.Instance.Props[i].DataModel.PropCfg.EffectType != 101 &&
-                  SceneMgr.Instance.Props[i].DataModel.PropCfg.EffectType != 102)
+                  SceneMgr.Instance.Props[i].DataModel.PropCfg.EffectType != (int)PropType.SpecialBomb &&
+                  SceneMgr.Instance.Props[i].DataModel.PropCfg.EffectType != (int)PropType.GhostTrap)
             {
                 Vector3 pos = SceneInterface.Instance.CellPosToVector3(SceneMgr.Instance.Props[i].DataModel.CellX,
                    SceneMgr.Instance.Props[i].DataModel.CellZ);
@@ -434,8 +434,8 @@ public class PlayerAI : MonoBehaviour
         {
             if (Mathf.Abs(ownerPlayer.DataModel.CellX - SceneMgr.Instance.Props[i].DataModel.CellX) <= CommonValue.TryGetPropRange &&
                   Mathf.Abs(ownerPlayer.DataModel.CellZ - SceneMgr.Instance.Props[i].DataModel.CellZ) <= CommonValue.TryGetPropRange &&
-                  SceneMgr.Instance.Props[i].DataModel.PropCfg.EffectType != 101 &&
-                  SceneMgr.Instance.Props[i].DataModel.PropCfg.EffectType != 102)
+                  SceneMgr.Instance.Props[i].DataModel.PropCfg.EffectType != (int)PropType.SpecialBomb &&
+                  SceneMgr.Instance.Props[i].DataModel.PropCfg.EffectType != (int)PropType.GhostTrap)
             {
                 Vector3 pos = SceneInterface.Instance.CellPosToVector3(SceneMgr.Instance.Props[i].DataModel.CellX,
                    SceneMgr.Instance.Props[i].DataModel.CellZ);

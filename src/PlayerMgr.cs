@@ -54,7 +54,7 @@ public class PlayerMgr : Singleton<PlayerMgr>
 
         BattlePanel.Instance.SetHero(CurHero);
         Singleton<FxManager>.Instance.Add(Singleton<PlayerMgr>.Instance.CurHero.position, "fx_fuhuo", FxType.Loop, 1f);
-        Singleton<BuffMgr>.Instance.AddBuff(Singleton<PlayerMgr>.Instance.CurHero.ID, 2013, 0, 0, 0f);
+        Singleton<BuffMgr>.Instance.AddBuff(Singleton<PlayerMgr>.Instance.CurHero.ID, (int)BuffEnum.Invincible, 0, 0, 0f);
     }
 
 
