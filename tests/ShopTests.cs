@@ -189,10 +189,11 @@ public class ShopTests
             Account me = Player(run);
             me.Goods[101] = 0;
             me.Equipped[1] = 101;
-            me.Goods[102] = 0;
+            me.Goods[102] = Store.UnixTime(run.Server.Store.Now) + 30 * 86400;
             string output = run.Play("wait 3", "click MagicHouseBtn", "wait 0.5", "show",
                 "click itemList/item (4)", "wait 0.1", "show", "click buyBtn", "wait 0.4", "show",
                 "click MagicRoomGoodsPopPanel/Block", "click titleBar/Grid/button (2)", "show",
+                "click itemList/item (1)", "wait 0.1", "show", "click MagicRoomGoodsPopPanel/Block",
                 "click Popup List", "click 已拥有", "show", "click titleBar/Grid/button (1)", "show",
                 "click MagicRoomPanel/closeBtn", "wait 0.3", "click MagicHouseBtn", "wait 0.5", "show");
 
@@ -213,12 +214,14 @@ public class ShopTests
             Assert.Equal(new[] { "冰霜泡泡", "闪电泡泡", "彩虹泡泡", "星光泡泡" }, Names(bombs));
             Assert.Contains("itemList/item (1)/stateLb label=\"已拥有\"", bombs);
             Assert.Contains("itemList/item (2)/timeLb label=\"使用时间：30天\"", bombs);
-            string ownedBombs = GameRun.After(output, "show", 5);
+            // Bought for 30 days a moment ago: the countdown, in whole weeks, is 4.
+            Assert.Contains("MagicRoomGoodsPopPanel/frame/timeLb label=\"剩余时间：4周\"", GameRun.After(output, "show", 5));
+            string ownedBombs = GameRun.After(output, "show", 6);
             Assert.Contains("UI Root/MagicRoomPanel/saleLb label=\"已经拥有\"", ownedBombs);
             Assert.Equal(new[] { "冰霜泡泡" }, Names(ownedBombs));
-            Assert.Equal(new[] { "蓝蓝" }, Names(GameRun.After(output, "show", 6)));
+            Assert.Equal(new[] { "蓝蓝" }, Names(GameRun.After(output, "show", 7)));
             // The reopened shop's popup starts on its first item, which resets the owned filter.
-            string reopened = GameRun.After(output, "show", 7);
+            string reopened = GameRun.After(output, "show", 8);
             Assert.Contains("UI Root/MagicRoomPanel/saleLb label=\"正在出售\"", reopened);
             Assert.Equal(Names(roles), Names(reopened));
             lock (run.Server.Store.Sync)
