@@ -11,8 +11,8 @@ using Xunit;
 
 /// <summary>
 /// The free battle against the AI players, driven from the lobby with the start program's
-/// commands. The map, the spawn and the AI are random, so the
-/// playing test reads the scene and steers the hero from what it sees.
+/// commands. The map, the spawn and the AI are random, so the playing test reads the scene and
+/// steers the hero from what it sees.
 /// </summary>
 public class BattleTests
 {
